@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class LevelSelectNextButton : MonoBehaviour {
+	public GameObject levelSelectPanel;
+	public UIButtonKeys[] m_keyButtons;
+	
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	
+	/// <summary>
+	/// NGUI click handler. No bounds check here; any limit belongs to FullScreenSelector.
+	/// </summary>
+	void OnClick()
+	{
+		
+		FullScreenSelector script = levelSelectPanel.GetComponent(typeof(FullScreenSelector)) as FullScreenSelector;
+		script.CurrentLevelSelected++;
+		
+	}
+	
+}

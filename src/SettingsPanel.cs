@@ -1,0 +1,52 @@
+using UnityEngine;
+
+public class SettingsPanel : MonoBehaviour
+{
+	public SettingsBackButtonAction m_settingsBackButton;
+	private GameObject m_nextBackButton;
+	private BackButtonManager m_backManager;
+
+	void Start()
+	{
+		// Gives the back button action a reference to this panel.
+		m_settingsBackButton.SettingsPanel = gameObject;
+	}
+
+	private void SetBackButton(GameObject backButton)
+	{
+		// m_backManager is set only by SetBackPanel, so that must run before ExitSettingsMenu or
+		// SetNextBackButton.
+		m_backManager.CurentBackButton = backButton;
+	}
+
+	public void ExitSettingsMenu()
+	{
+		SetBackButton(m_nextBackButton);
+	}
+
+	public void SetNextBackButton(GameObject nextBackButton)
+	{
+        m_nextBackButton = nextBackButton;
+        // While settings are open, back goes to the settings back button. The stored button is
+        // restored on exit.
+        SetBackButton(m_settingsBackButton.gameObject);
+	}
+
+	public void SetBackPanel(GameObject panelToGoBackTo, UIButtonKeys buttonToSelect)
+	{
+		// Scans every GameObject in the scene. If several carry BackButtonManager, the last one
+		// found is used.
+		GameObject[] uniqueObjects = GameObject.FindObjectsOfType<GameObject>();
+		foreach (GameObject uniqueObject in uniqueObjects)
+		{
+			BackButtonManager button = uniqueObject.GetComponent<BackButtonManager>();
+			if (button)
+			{
+				m_backManager = button;
+			}
+		}
+		m_settingsBackButton.PanelToGoBackTo = panelToGoBackTo;
+		UIButtonKeys optionButton = m_settingsBackButton.gameObject.GetComponent<UIButtonKeys>();
+		optionButton.selectOnClick = buttonToSelect;
+	}
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Audio manager for the spider, with no behaviour of its own.
+/// </summary>
+public class SpiderAudioManager : AudioManager
+{
+}
