@@ -262,9 +262,12 @@ public static class PlayerProfile
     
     public static void DeleteKey(string key)
     {
-        // This key form, player/key, is not the one SaveKeys writes.
-        string keyT = m_currentPlayer + "/" + key;
-        PlayerPrefs.DeleteKey(keyT);
+        Load();
+        SaveGameData currentProfile = m_playerSaves[m_currentSaveData];
+        currentProfile.m_savedInts.Remove(key);
+        currentProfile.m_savedFloats.Remove(key);
+        currentProfile.m_savedStrings.Remove(key);
+        currentProfile.SaveKeys();
     }
     // Several different profiles can exist
     private static SaveGameData[] m_playerSaves;

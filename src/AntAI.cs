@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class AntAI : MonoBehaviour
+{
+	public PatrolRoute m_patrolRoute;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class BackButtonManager : MonoBehaviour
+{
+	public GameObject CurentBackButton { set { } }
+	public GameObject CurrentCancelButton { set { } }
+}

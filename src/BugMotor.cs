@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class BugMotor : MonoBehaviour
+{
+	public bool Stunned { set { } }
+	public bool TurningAround { get { return false; } }
+
+	public void RunDetectors() { }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class FlyBossFlight : MonoBehaviour
+{
+	public void UnlockFromPlayer() { }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class FullScreenSelector : MonoBehaviour
+{
+	public int CurrentLevelSelected { get; set; }
+}

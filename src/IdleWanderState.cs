@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class IdleWanderState : MonoBehaviour
+{
+	public void RunState() { }
+}

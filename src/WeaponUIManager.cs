@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class WeaponUIManager : MonoBehaviour
+{
+	public int DisplayWeaponLevel { set { } }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ZapperMeterController : MonoBehaviour
+{
+	public void Initialize() { }
+}

@@ -1,0 +1,67 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts a fresh play session, as a new run of the program would: the engine stand-in is
+/// emptied, PlayerPrefs live in a folder of the test's own, and the game's static state is back at
+/// its first values.
+/// </summary>
+public abstract class WorldTest
+{
+	protected WorldTest()
+	{
+		EngineHost.Reset();
+		string prefs = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		Environment.SetEnvironmentVariable(EngineHost.PrefsFolderVariable, prefs);
+		ForgetProfile();
+		ResetStatic(typeof(MainMenuCutsceneGen), "m_cutsceneLoaded", false);
+		ResetStatic(typeof(MainMenuCutsceneGen), "m_ref", 0);
+		ResetStatic(typeof(UnityDefines), "s_cached", false);
+		ResetStatic(typeof(UnityDefines), "s_hasJoystick", false);
+		ResetStatic(typeof(UnityDefines), "s_windowsTouch", false);
+		ResetStatic(typeof(GameManager), "m_appIsQuitting", false);
+		foreach (FieldInfo f in typeof(FlurryAndroidManager).GetFields())
+		{
+			f.SetValue(null, null);
+		}
+		foreach (FieldInfo f in typeof(GPGManager).GetFields())
+		{
+			f.SetValue(null, null);
+		}
+		FlurryAndroid.log.Clear();
+		FlurryAndroid.parameters.Clear();
+		PlayGameServices.StandInReset();
+		InvDatabase.list.Clear();
+		Localization.table.Clear();
+		UICamera.selectedObject = null;
+	}
+
+	static void ResetStatic(Type type, string field, object value)
+	{
+		type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
+	}
+
+	/// <summary>A fresh load of the program: the prefs file is read again and PlayerProfile loads anew.</summary>
+	protected static void Relaunch()
+	{
+		EngineHost.Reset();
+		ForgetProfile();
+	}
+
+	static void ForgetProfile()
+	{
+		ResetStatic(typeof(PlayerProfile), "s_isLoaded", false);
+		ResetStatic(typeof(PlayerProfile), "m_currentSaveData", 0);
+		ResetStatic(typeof(PlayerProfile), "m_currentPlayer", "Player0");
+	}
+
+	protected static T Make<T>(string name) where T : Component
+	{
+		return new GameObject(name).AddComponent<T>();
+	}
+}
