@@ -178,9 +178,7 @@ public class AnalyticsManager : MonoBehaviour
 		}
 		else 
 		{
-			// This resumed session uses a different key from m_analyticsKey, which is used in
-			// Start.
-			FlurryAndroid.onStartSession ("YOUR_FLURRY_API_KEY", true, false);
+			FlurryAndroid.onStartSession (m_analyticsKey, true, false);
 		}
 	}
 

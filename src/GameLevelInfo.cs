@@ -1,13 +1,17 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Statistics of every level, on a prefab in Resources. Like WeaponManager, the data is read from
+/// the asset itself, without instantiating it.
+/// </summary>
 public class GameLevelInfo : MonoBehaviour
 {
 	[Serializable]
 	public class LevelStatistics
 	{
 		public string m_name;
+		/// <summary>Build index of the level's scene.</summary>
 		public int m_levelIndex;
 		public bool m_cutscene;
 		public int m_bugEggs;
@@ -17,9 +21,35 @@ public class GameLevelInfo : MonoBehaviour
 		public bool m_startWithZapper;
 	}
 
-	public static GameLevelInfo Instance { get { return null; } }
+	private static GameLevelInfo m_instance = null;
 
-	public List<LevelStatistics> m_levelInformation = new List<LevelStatistics>();
+	public LevelStatistics[] m_levelInformation;
 
-	public LevelStatistics GetLevelStatisticsByLevelIndex(int levelIndex) { return null; }
+	public static GameLevelInfo Instance
+	{
+		get
+		{
+			if (m_instance == null)
+			{
+				GameObject infoObj = (GameObject)Resources.Load("Game Level Info", typeof(GameObject));
+				m_instance = infoObj.GetComponent<GameLevelInfo>();
+			}
+			return m_instance;
+		}
+	}
+
+	/// <summary>
+	/// Null when no level has that build index.
+	/// </summary>
+	public LevelStatistics GetLevelStatisticsByLevelIndex(int levelIndex)
+	{
+		foreach (LevelStatistics stats in m_levelInformation)
+		{
+			if (stats.m_levelIndex == levelIndex)
+			{
+				return stats;
+			}
+		}
+		return null;
+	}
 }

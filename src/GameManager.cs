@@ -452,7 +452,7 @@ public class GameManager : MonoBehaviour
 		m_audioManagerInstance.SetCategoryVolume("Music", musicVolume);
 		m_audioManagerInstance.SetCategoryVolume("soundfx", soundVolume);
 
-		UseInvertedControlsForFlight = (bool)PlayerProfile.GetValue("Setting/Flight/Invert", false);
+		UseInvertedControlsForFlight = (bool)PlayerProfile.GetValue("Settings/Flight/Invert", false);
 	}
 
 	public void StoreSettings()
@@ -929,6 +929,7 @@ public class GameManager : MonoBehaviour
 		}
 
 		CheckInput();
+		CheckFPS();
 		RunObjectManager();
 	}
 

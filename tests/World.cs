@@ -65,3 +65,47 @@ public abstract class WorldTest
 		return new GameObject(name).AddComponent<T>();
 	}
 }
+
+/// <summary>
+/// A test with the game's prefabs and scenes registered as the start program registers them.
+/// </summary>
+public abstract class GameTest : WorldTest
+{
+	protected GameTest()
+	{
+		GamePrefabs.Register();
+	}
+
+	protected static GameManager Game
+	{
+		get { return GameManager.Instance; }
+	}
+
+	/// <summary>Loads a scene of the build settings and runs its first frame.</summary>
+	protected static void Load(int level)
+	{
+		Application.LoadLevel(level);
+		EngineHost.Step(2);
+	}
+
+	protected static void Press(KeyCode key)
+	{
+		EngineHost.SetKey(key, true);
+		EngineHost.Step();
+		EngineHost.SetKey(key, false);
+		EngineHost.Step();
+	}
+
+	protected static void Press(string button)
+	{
+		EngineHost.SetButton(button, true);
+		EngineHost.Step();
+		EngineHost.SetButton(button, false);
+		EngineHost.Step();
+	}
+
+	protected static object Stored(string key, object defaultValue)
+	{
+		return PlayerProfile.GetValue(key, defaultValue);
+	}
+}

@@ -106,7 +106,7 @@ namespace UnityEngine
         }
 
         /// <summary>Destroys what is not kept, builds the scene, wakes it and tells every script.</summary>
-        internal static void LoadNow(SceneInfo scene)
+        internal static void LoadNow(SceneInfo scene, bool tellScripts = true)
         {
             foreach (GameObject go in Runtime.s_objects.ToArray())
             {
@@ -128,7 +128,7 @@ namespace UnityEngine
             }
             foreach (MonoBehaviour mb in Runtime.Runnable())
             {
-                if (Runtime.StillRunnable(mb))
+                if (tellScripts && Runtime.StillRunnable(mb))
                 {
                     Messages.Invoke(mb, "OnLevelWasLoaded", scene.m_index, true);
                 }

@@ -63,6 +63,13 @@ namespace UnityEngine
             Application.s_scenes.Add(new SceneInfo { m_name = name, m_index = buildIndex, m_build = build });
         }
 
+        /// <summary>Starts the player with a scene, as Unity does with the first scene of the build: loaded without OnLevelWasLoaded.</summary>
+        public static void Start(int buildIndex)
+        {
+            SceneInfo scene = Application.s_scenes.Find(s => s.m_index == buildIndex);
+            Application.LoadNow(scene, false);
+        }
+
         /// <summary>Runs frames: Start, FixedUpdate and physics, Update, coroutines, animation, LateUpdate, OnGUI, then destroys and level loads.</summary>
         public static void Step(int frames = 1)
         {
@@ -215,6 +222,7 @@ namespace UnityEngine
             Time.fixedDeltaTime = 0.02f;
             FrameTime = 0.02f;
             Input.Clear();
+            SetScreenSize(1280, 720);
             GUI.s_clicks.Clear();
             GUI.s_shown.Clear();
             PlayerPrefs.Forget();
