@@ -22,6 +22,11 @@ public class Recorder : MonoBehaviour
 	void OnCollection(Collectible collectible) { Note("OnCollection", collectible); }
 	void OnPause() { Note("OnPause", null); }
 	void OnResume() { Note("OnResume", null); }
+	void OnAttackZoneEntered(Attack attack) { Note("OnAttackZoneEntered", attack); }
+	void OnAttackZoneExited(Attack attack) { Note("OnAttackZoneExited", attack); }
+	void OnAttackHit(Attack attack) { Note("OnAttackHit", attack); }
+	void OnDamageTaken(DamageInfo info) { Note("OnDamageTaken", info); }
+	void OnDead(DamageInfo info) { Note("OnDead", info); }
 }
 
 public class AnimationHelperTests : WorldTest
