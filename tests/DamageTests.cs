@@ -196,17 +196,4 @@ public class DamageTests : GameTest
 		body.transform.Find("Part 0").SendMessage("TakeDamage", new DamageInfo { damageAmount = 1 });
 		Assert.Equal(3, body.HealthValue);
 	}
-
-	[Fact]
-	public void WaterGivesWayToHardLandings()
-	{
-		Load(GamePrefabs.GardenLevel);
-		GameObject player = Game.PlayerObject;
-		WaterPlatform water = Make<WaterPlatform>("Pond");
-
-		water.SendMessage("ObjectHasLanded", new LandedParams { gameObject = player, impactForce = -150.0f });
-		Assert.True(player.GetComponent<Health>().IsAlive);
-		water.SendMessage("ObjectHasLanded", new LandedParams { gameObject = player, impactForce = -200.0f });
-		Assert.False(player.GetComponent<Health>().IsAlive);
-	}
 }

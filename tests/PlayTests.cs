@@ -11,7 +11,7 @@ public class CollectibleTests : GameTest
 
 		player.position = new Vector3(3, 1, 0);
 		EngineHost.Step();
-		player.position = new Vector3(10, 1, 0);
+		player.position = new Vector3(20, 1, 0);
 		EngineHost.Step();
 
 		Assert.Equal(1, Game.LevelFlyEggCount);

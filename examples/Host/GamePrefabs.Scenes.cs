@@ -68,15 +68,15 @@ public static partial class GamePrefabs
 		GameObject camera = new GameObject("Main Camera");
 		camera.tag = "MainCamera";
 		camera.AddComponent<Camera>();
-		camera.AddComponent<SideScrollerCamera>();
+		camera.AddComponent<SideScrollerCamera>().m_cameraOffset = new Vector3(3, 2, -10);
 
 		for (int i = 0; i < 3; ++i)
 		{
 			Pickup(Collectible.Type.FlyEgg, new Vector3(3 + 2 * i, 1, 0));
 		}
-		Pickup(Collectible.Type.Biomass, new Vector3(10, 1, 0)).m_amount = 2;
+		Pickup(Collectible.Type.Biomass, new Vector3(20, 1, 0)).m_amount = 2;
 
-		Checkpoint checkpoint = Box("Checkpoint", new Vector3(12, 1, 0), new Vector3(1, 4, 4), true).gameObject.AddComponent<Checkpoint>();
+		Checkpoint checkpoint = Box("Checkpoint", new Vector3(15, 1, 0), new Vector3(1, 10, 4), true).gameObject.AddComponent<Checkpoint>();
 		checkpoint.m_spawnPoint = checkpoint.transform;
 	}
 }

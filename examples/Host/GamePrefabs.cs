@@ -15,6 +15,9 @@ public static partial class GamePrefabs
 	public const int GardenLevel = 11;
 	public const int ChaseLevel = 12;
 
+	/// <summary>
+	/// Also starts the host's controller contacts, which live through every scene.
+	/// </summary>
 	public static void Register()
 	{
 		WeaponManagerPrefab();
@@ -22,6 +25,9 @@ public static partial class GamePrefabs
 		AchievementPrefab();
 		GameManagerPrefab();
 		Scenes();
+		GameObject contacts = new GameObject("Controller Contacts");
+		contacts.AddComponent<ControllerContacts>();
+		Object.DontDestroyOnLoad(contacts);
 	}
 
 	public static GameObject Child(GameObject parent, string name)
@@ -87,6 +93,7 @@ public static partial class GamePrefabs
 		EngineHost.Prefab("Game Manager", root =>
 		{
 			GameManager manager = root.AddComponent<GameManager>();
+			manager.m_waterBreakThroughForce = 12.0f;
 			root.AddComponent<AnalyticsManager>().m_analyticsKey = "HOST-ANALYTICS-KEY";
 			manager.m_audioManager = AudioPrefab();
 			manager.m_inputManagerObject = EngineHost.Prefab(null, input =>

@@ -158,7 +158,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>After Update: every playing animator moves on, then its object's scripts get OnAnimatorMove.</summary>
+        /// <summary>After Update: every playing animator moves on, then its object's scripts get OnAnimatorMove and OnAnimatorIK for the base layer.</summary>
         internal static void UpdateAll(float dt)
         {
             foreach (GameObject go in Runtime.s_objects.ToArray())
@@ -179,6 +179,7 @@ namespace UnityEngine
                     if (mb != null && mb.m_started && Runtime.StillRunnable(mb))
                     {
                         Messages.Invoke(mb, "OnAnimatorMove", null, false);
+                        Messages.Invoke(mb, "OnAnimatorIK", 0, true);
                     }
                 }
             }
