@@ -13,7 +13,7 @@ public static partial class GamePrefabs
 		{
 			gui.name = "GUI";
 			HUDManager hud = gui.AddComponent<HUDManager>();
-			gui.AddComponent<ZapperMeterController>();
+			ZapperMeterController zapper = gui.AddComponent<ZapperMeterController>();
 			hud.m_rootPanel = gui.AddComponent<UIPanel>();
 			hud.m_camera = Child(gui, "HUD Camera");
 			hud.m_camera.AddComponent<Camera>();
@@ -31,7 +31,9 @@ public static partial class GamePrefabs
 
 			GameObject eggs = Child(gui, "Egg Counter");
 			hud.m_collectibleUnlockLabel = Label(eggs, "Unlock Label");
-			hud.m_platformerHUDObjects = new[] { eggs };
+			GameObject weapons = Child(gui, "Weapon HUD");
+			zapper.m_zapperMeter = Child(weapons, "Zapper Meter");
+			hud.m_platformerHUDObjects = new[] { eggs, weapons };
 			hud.m_BiomassHUD = Child(gui, "Biomass Counter");
 
 			ShipHealthController ship = Child<ShipHealthController>(gui, "Ship Health");
