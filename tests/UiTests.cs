@@ -32,7 +32,10 @@ public class UiTests : GameTest
 		Assert.Equal("50%", label.text);
 		Assert.Equal(0.5f, Game.AudioManager.GetCategoryVolume("soundfx", false));
 
-		Press(KeyCode.Escape);
+		EngineHost.SetKey(KeyCode.Escape, true);
+		EngineHost.Step(2);
+		EngineHost.SetKey(KeyCode.Escape, false);
+		EngineHost.Step();
 		Assert.False(Game.m_settingsMenu.activeSelf);
 		Assert.True(main.activeSelf);
 		Assert.Same(options.gameObject, UICamera.selectedObject);
