@@ -31,7 +31,8 @@ public static partial class GamePrefabs
 			flyer.readyImage = Inactive(Child(root, "Ready Image"));
 			flyer.m_normalJetParticleSystem = Child<ParticleSystem>(root, "Jet");
 			flyer.m_boostJetParticleSystem = Child<ParticleSystem>(root, "Boost Jet");
-			flyer.m_speedRangeForSteeringMap = new RangeFloat { min = 100.0f, max = 150.0f };
+			flyer.m_steerAcceleration = 5.0f;
+			flyer.m_speedRangeForSteeringMap = new RangeFloat { min = 150.0f, max = 225.0f };
 			flyer.m_playerSteerSpeed = new RangeFloat { min = 20.0f, max = 40.0f };
 			flyer.m_playerSteerSpeedVertical = new RangeFloat { min = 15.0f, max = 30.0f };
 			flyer.m_hitObstacleEffect = EngineHost.Prefab(null, hit =>

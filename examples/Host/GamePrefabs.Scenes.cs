@@ -15,6 +15,7 @@ public static partial class GamePrefabs
 		EngineHost.Scene("Level Hub", HubLevel, () => new GameObject("Hub Camera").AddComponent<Camera>());
 		EngineHost.Scene("Intro", IntroLevel, IntroScene);
 		EngineHost.Scene("Garden_Publish", GardenLevel, GardenScene);
+		ChaseScenes();
 	}
 
 	/// <summary>
