@@ -16,6 +16,7 @@ public static partial class GamePrefabs
 		EngineHost.Scene("Intro", IntroLevel, IntroScene);
 		EngineHost.Scene("Garden_Publish", GardenLevel, GardenScene);
 		MenuScenes();
+		ChaseScenes();
 	}
 
 	/// <summary>
