@@ -48,6 +48,11 @@ public class PlayerPlatformerController : MonoBehaviour
 
 	void Update()
 	{
+		if (m_dead)
+		{
+			return;
+		}
+
 		// The ground is left once a frame goes by without touching it.
 		if (m_ground != null && !m_touchedGround)
 		{
@@ -56,7 +61,7 @@ public class PlayerPlatformerController : MonoBehaviour
 		m_touchedGround = false;
 
 		InputManager input = GameManager.Instance.InputManager;
-		bool takeInput = !m_cutsceneMode && !m_dead;
+		bool takeInput = !m_cutsceneMode;
 		float horizontal = takeInput ? input.Horizontal : 0.0f;
 
 		bool crouching = m_crouchRequested || (takeInput && input.CrouchPressed);
@@ -127,7 +132,7 @@ public class PlayerPlatformerController : MonoBehaviour
 	/// </summary>
 	void OnControllerColliderHit(ControllerColliderHit hit)
 	{
-		if (hit.normal.y <= 0.5f)
+		if (m_dead || hit.normal.y <= 0.5f)
 		{
 			return;
 		}
@@ -176,6 +181,9 @@ public class PlayerPlatformerController : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// A dead player is left where it is, for whatever killed it to hold.
+	/// </summary>
 	void OnDead(DamageInfo damageInfo)
 	{
 		m_dead = true;

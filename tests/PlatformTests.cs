@@ -56,23 +56,19 @@ public class PlatformTests : GameTest
 	[Fact]
 	public void WaterHoldsSoftLandingsAndGivesWayToHardOnes()
 	{
-		WaterPlatform pond = null;
-		GameObject player = PlayerTests.Stage(() => pond = Platform<WaterPlatform>(new Vector3(20, 0, 0), 10));
-		Health health = player.GetComponent<Health>();
+		GameObject player = PlayerTests.Stage(() => Platform<WaterPlatform>(new Vector3(20, 0, 0), 10));
 		player.transform.position = new Vector3(20, 3, 0);
 		EngineHost.Run(1.0f);
-		Assert.True(health.IsAlive);
+		Assert.True(player.GetComponent<Health>().IsAlive);
 		Assert.Equal(1.0f, player.transform.position.y, 2);
-
 		player.transform.position = new Vector3(20, 12, 0);
 		EngineHost.Run(2.0f);
-		Assert.False(health.IsAlive);
+		Assert.False(player.GetComponent<Health>().IsAlive);
 
-		health.MaxHealth = 3;
-		pond.m_canBeWalkedOn = false;
+		player = PlayerTests.Stage(() => Platform<WaterPlatform>(new Vector3(20, 0, 0), 10).m_canBeWalkedOn = false);
 		player.transform.position = new Vector3(20, 1.5f, 0);
 		EngineHost.Run(0.5f);
-		Assert.False(health.IsAlive);
+		Assert.False(player.GetComponent<Health>().IsAlive);
 	}
 
 	[Fact]

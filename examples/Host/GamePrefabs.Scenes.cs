@@ -54,8 +54,8 @@ public static partial class GamePrefabs
 	}
 
 	/// <summary>
-	/// A straight run along the ground: fly eggs and biomass on the way, a checkpoint, and a camera
-	/// that follows the player.
+	/// A straight run along the ground: fly eggs and biomass on the way, a checkpoint, a ladybug and
+	/// a leech further on, and a camera that follows the player.
 	/// </summary>
 	static void GardenScene()
 	{
@@ -80,5 +80,6 @@ public static partial class GamePrefabs
 
 		Checkpoint checkpoint = Box("Checkpoint", new Vector3(15, 1, 0), new Vector3(1, 10, 4), true).gameObject.AddComponent<Checkpoint>();
 		checkpoint.m_spawnPoint = checkpoint.transform;
+		GardenEnemies();
 	}
 }

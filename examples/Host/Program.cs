@@ -85,7 +85,7 @@ public static class Program
 		GameObject player = s_game.PlayerObject;
 		Console.WriteLine(what + ": scene " + Application.loadedLevelName + ", state " + s_game.State
 			+ ", HUD " + s_game.HUDManager.HudState + ", time scale " + Time.timeScale
-			+ ", eggs " + s_game.LevelFlyEggCount + ", biomass " + s_game.TotalBiomassCount
+			+ ", eggs " + s_game.LevelFlyEggCount + ", biomass " + s_game.TotalBiomassCount + ", bugs awake " + s_game.ActiveObjectCount
 			+ (player != null ? ", " + player.name + " at " + player.transform.position : ""));
 	}
 }

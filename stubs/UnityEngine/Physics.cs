@@ -311,7 +311,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < colliders.Count; ++j)
                 {
                     Collider a = colliders[i], b = colliders[j];
-                    if ((a.isTrigger || b.isTrigger) && a.gameObject != b.gameObject && a.bounds.Intersects(b.bounds))
+                    if ((a.isTrigger || b.isTrigger) && a.gameObject != b.gameObject && Overlap(a.bounds, b.bounds))
                     {
                         touching.Add((a, b));
                     }
@@ -329,6 +329,14 @@ namespace UnityEngine
                 }
             }
             s_touching = touching;
+        }
+
+        /// <summary>Boxes that only touch (within a contact offset) do not overlap.</summary>
+        static bool Overlap(Bounds a, Bounds b)
+        {
+            const float contact = 1e-3f;
+            Vector3 a0 = a.min, a1 = a.max, b0 = b.min, b1 = b.max;
+            return a0.x < b1.x - contact && a1.x > b0.x + contact && a0.y < b1.y - contact && a1.y > b0.y + contact && a0.z < b1.z - contact && a1.z > b0.z + contact;
         }
 
         static void Tell(Collider a, Collider b, string message)
