@@ -596,7 +596,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in SerializedFields(from.GetType()))
                 {
-                    f.SetValue(to, CopySerialized(f.GetValue(from), map, 0));
+                    f.SetValue(to, CopyValue(f.GetValue(from), map, false, 0));
                 }
                 return;
             }
@@ -606,7 +606,7 @@ namespace UnityEngine
                 {
                     if (!typeof(Delegate).IsAssignableFrom(f.FieldType))
                     {
-                        f.SetValue(to, CopyWhole(f.GetValue(from), map));
+                        f.SetValue(to, CopyValue(f.GetValue(from), map, true, 0));
                     }
                 }
             }
@@ -618,7 +618,13 @@ namespace UnityEngine
             return map.TryGetValue(o, out mapped) ? mapped : o;
         }
 
-        static object CopySerialized(object value, Dictionary<Object, Object> map, int depth)
+        static readonly MethodInfo s_memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+
+        /// <summary>
+        /// A field's value for the clone. A script's nested objects are copied by the serializer's
+        /// rules; an engine component's state is copied whole.
+        /// </summary>
+        static object CopyValue(object value, Dictionary<Object, Object> map, bool whole, int depth)
         {
             if (value == null || value is string || value.GetType().IsValueType)
             {
@@ -634,7 +640,16 @@ namespace UnityEngine
                 Array copy = Array.CreateInstance(source.GetType().GetElementType(), source.Length);
                 for (int i = 0; i < source.Length; ++i)
                 {
-                    copy.SetValue(CopySerialized(source.GetValue(i), map, depth), i);
+                    copy.SetValue(CopyValue(source.GetValue(i), map, whole, depth), i);
+                }
+                return copy;
+            }
+            if (whole && value is IDictionary)
+            {
+                IDictionary copy = (IDictionary)Activator.CreateInstance(value.GetType());
+                foreach (DictionaryEntry entry in (IDictionary)value)
+                {
+                    copy[CopyValue(entry.Key, map, true, depth)] = CopyValue(entry.Value, map, true, depth);
                 }
                 return copy;
             }
@@ -643,9 +658,13 @@ namespace UnityEngine
                 IList copy = (IList)Activator.CreateInstance(value.GetType());
                 foreach (object item in (IList)value)
                 {
-                    copy.Add(CopySerialized(item, map, depth));
+                    copy.Add(CopyValue(item, map, whole, depth));
                 }
                 return copy;
+            }
+            if (whole)
+            {
+                return value.GetType().Assembly == typeof(Object).Assembly ? s_memberwiseClone.Invoke(value, null) : value;
             }
             if (depth > 6)
             {
@@ -654,52 +673,9 @@ namespace UnityEngine
             object made = Activator.CreateInstance(value.GetType(), true);
             foreach (FieldInfo f in SerializedFields(value.GetType()))
             {
-                f.SetValue(made, CopySerialized(f.GetValue(value), map, depth + 1));
+                f.SetValue(made, CopyValue(f.GetValue(value), map, false, depth + 1));
             }
             return made;
-        }
-
-        static readonly MethodInfo s_memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
-
-        static object CopyWhole(object value, Dictionary<Object, Object> map)
-        {
-            if (value == null || value is string || value.GetType().IsValueType)
-            {
-                return value;
-            }
-            if (value is Object)
-            {
-                return Remap((Object)value, map);
-            }
-            if (value is Array)
-            {
-                Array source = (Array)value;
-                Array copy = Array.CreateInstance(source.GetType().GetElementType(), source.Length);
-                for (int i = 0; i < source.Length; ++i)
-                {
-                    copy.SetValue(CopyWhole(source.GetValue(i), map), i);
-                }
-                return copy;
-            }
-            if (value is IDictionary)
-            {
-                IDictionary copy = (IDictionary)Activator.CreateInstance(value.GetType());
-                foreach (DictionaryEntry entry in (IDictionary)value)
-                {
-                    copy[CopyWhole(entry.Key, map)] = CopyWhole(entry.Value, map);
-                }
-                return copy;
-            }
-            if (value is IList)
-            {
-                IList copy = (IList)Activator.CreateInstance(value.GetType());
-                foreach (object item in (IList)value)
-                {
-                    copy.Add(CopyWhole(item, map));
-                }
-                return copy;
-            }
-            return value.GetType().Assembly == typeof(Object).Assembly ? s_memberwiseClone.Invoke(value, null) : value;
         }
     }
 
