@@ -67,3 +67,45 @@ public class ProfileTests : WorldTest
 		Assert.Equal(4, (int)PlayerProfile.GetValue("Level", 0));
 	}
 }
+
+public class PlayerInfoTests : GameTest
+{
+	[Fact]
+	public void WeaponLevelsPersistAndWeaponsBelongToTheLevel()
+	{
+		EngineHost.Prefab("Game Level Info", root => root.AddComponent<GameLevelInfo>().m_levelInformation = new[]
+		{
+			new GameLevelInfo.LevelStatistics { m_name = "Garden", m_levelIndex = GamePrefabs.GardenLevel, m_startWithZapper = true },
+		});
+		PlayerProfile.SetValue("CharInfo/SwatterType", 2);
+		PlayerProfile.SetValue("CharInfo/ZapperType", -3);
+		PlayerProfile.SwitchProfile("Player1");
+		PlayerProfile.SetValue("CharInfo/SwatterType", 1);
+		PlayerProfile.SwitchProfile("Player0");
+		Load(GamePrefabs.GardenLevel);
+		PlayerInfo info = Game.PlayerInfo;
+
+		Assert.Equal(2, info.SwatterLevel);
+		Assert.Equal(0, info.ZapperLevel);
+		Assert.True(Game.GetCharacterInfo(GameManager.PlayerCharacterType.Zak).HasSwatter);
+		Assert.False(Game.GetCharacterInfo(GameManager.PlayerCharacterType.Ara).HasSwatter);
+		Assert.True(Game.GetCurrentCharacterInfo().HasZapper);
+
+		Load(GamePrefabs.HubLevel);
+		Assert.False(Game.GetCurrentCharacterInfo().HasZapper);
+		Game.GetCurrentCharacterInfo().HasZapper = false;
+		Assert.True(Game.GetCurrentCharacterInfo().HasZapper);
+		Load(GamePrefabs.MainMenuLevel);
+		Assert.False(Game.GetCurrentCharacterInfo().HasZapper);
+
+		info.ZapperLevel = 1;
+		Game.SavePlayerProfile();
+		PlayerProfile.SwitchProfile("Player1");
+		Game.LoadData();
+		Assert.Equal(1, info.SwatterLevel);
+		Assert.Equal(0, info.ZapperLevel);
+		PlayerProfile.SwitchProfile("Player0");
+		Game.LoadData();
+		Assert.Equal(1, info.ZapperLevel);
+	}
+}
