@@ -24,12 +24,6 @@ namespace UnityEngine
 
         public int nameHash { get { return m_nameHash; } }
         public float normalizedTime { get { return m_normalizedTime; } }
-        public float length { get { return m_length; } }
-
-        public bool IsName(string name)
-        {
-            return Animator.StringToHash(name) == m_nameHash || Animator.StringToHash("Base Layer." + name) == m_nameHash;
-        }
     }
 
     public class Animator : Behaviour
@@ -51,7 +45,6 @@ namespace UnityEngine
         Dictionary<AvatarIKGoal, float> m_ikWeights = new Dictionary<AvatarIKGoal, float>();
 
         public float speed { get; set; }
-        public bool applyRootMotion { get; set; }
         public int layerCount { get { return m_layers.Count; } }
 
         public Animator()
@@ -93,11 +86,9 @@ namespace UnityEngine
         public void SetFloat(string name, float value) { m_floats[name] = value; }
         public float GetFloat(string name) { float v; return m_floats.TryGetValue(name, out v) ? v : 0f; }
         public void SetLayerWeight(int layerIndex, float weight) { GetLayer(layerIndex).m_weight = weight; }
-        public float GetLayerWeight(int layerIndex) { return GetLayer(layerIndex).m_weight; }
         public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { m_ikPositions[goal] = goalPosition; }
         public Vector3 GetIKPosition(AvatarIKGoal goal) { Vector3 v; return m_ikPositions.TryGetValue(goal, out v) ? v : Vector3.zero; }
         public void SetIKPositionWeight(AvatarIKGoal goal, float value) { m_ikWeights[goal] = value; }
-        public float GetIKPositionWeight(AvatarIKGoal goal) { float v; return m_ikWeights.TryGetValue(goal, out v) ? v : 0f; }
 
         public bool IsInTransition(int layerIndex) { return GetLayer(layerIndex).m_next != 0; }
 
@@ -197,8 +188,6 @@ namespace UnityEngine
         public AnimationClip clip { get; set; }
         public bool enabled { get; set; }
         public float normalizedTime { get; set; }
-        public float speed { get; set; }
-        public float weight { get; set; }
     }
 
     /// <summary>Legacy animation: named states holding their time; Sample shows the pose, which nothing here draws.</summary>
@@ -213,7 +202,7 @@ namespace UnityEngine
 
         public void AddClip(AnimationClip clip, string newName)
         {
-            m_states[newName] = new AnimationState { name = newName, clip = clip, speed = 1f, weight = 1f };
+            m_states[newName] = new AnimationState { name = newName, clip = clip };
         }
 
         public void Sample()

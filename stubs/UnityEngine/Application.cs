@@ -24,7 +24,6 @@ namespace UnityEngine
         public bool isDone { get { return m_done; } }
         public float progress { get { return m_progress; } }
         public bool allowSceneActivation { get; set; }
-        public int priority { get; set; }
 
         internal AsyncOperation()
         {
@@ -191,9 +190,6 @@ namespace UnityEngine
 
         public static float time { get { return (float)(Runtime.s_inFixed ? Runtime.s_fixedTime : Runtime.s_time); } }
         public static float deltaTime { get { return Runtime.s_inFixed ? s_fixedDeltaTime : Runtime.s_deltaTime; } }
-        public static float fixedTime { get { return (float)Runtime.s_fixedTime; } }
-        public static float realtimeSinceStartup { get { return (float)Runtime.s_realTime; } }
-        public static int frameCount { get { return Runtime.s_frameCount; } }
 
         public static float fixedDeltaTime
         {
@@ -302,12 +298,10 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
         public static string GetString(string key) { return Get(key, ""); }
         public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void SetInt(string key, int value) { Values[key] = value; }
         public static void SetFloat(string key, float value) { Values[key] = value; }
         public static void SetString(string key, string value) { Values[key] = value; }
         public static void DeleteKey(string key) { Values.Remove(key); }
-        public static void DeleteAll() { Values.Clear(); }
 
         /// <summary>Writes every value to the prefs file.</summary>
         public static void Save()
@@ -375,7 +369,7 @@ namespace UnityEngine
     }
 
     /// <summary>Answers Java calls from EngineHost.Android (keyed "class.member"), else with default values; an object answer is an empty object named by that key.</summary>
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         internal readonly string m_className;
 
@@ -398,8 +392,6 @@ namespace UnityEngine
         public T Call<T>(string methodName, params object[] args) { return Answer<T>(methodName); }
         public void Call(string methodName, params object[] args) { }
         public T GetStatic<T>(string fieldName) { return Answer<T>(fieldName); }
-        public T CallStatic<T>(string methodName, params object[] args) { return Answer<T>(methodName); }
-        public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject

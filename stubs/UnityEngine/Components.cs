@@ -56,7 +56,6 @@ namespace UnityEngine
         }
 
         public void SetPixel(int x, int y, Color color) { m_pixels[y * width + x] = color; }
-        public Color GetPixel(int x, int y) { return m_pixels[y * width + x]; }
         public void Apply() { }
     }
 

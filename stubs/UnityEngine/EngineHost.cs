@@ -191,9 +191,6 @@ namespace UnityEngine
         /// <summary>The next OnGUI button with this label reports a click.</summary>
         public static void Click(string label) { GUI.s_clicks.Add(label); }
 
-        /// <summary>Labels of the OnGUI buttons drawn so far.</summary>
-        public static IList<string> ShownButtons { get { return GUI.s_shown; } }
-
         /// <summary>Ends the play session: every object and asset goes without messages, and time, input, scenes and the prefs cache start afresh.</summary>
         public static void Reset()
         {
@@ -224,7 +221,6 @@ namespace UnityEngine
             Input.Clear();
             SetScreenSize(1280, 720);
             GUI.s_clicks.Clear();
-            GUI.s_shown.Clear();
             PlayerPrefs.Forget();
             Android.Clear();
             Errors.Clear();

@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         None = 0,
         Escape = 27,
-        Space = 32,
         Menu = 319
     }
 
@@ -72,16 +71,13 @@ namespace UnityEngine
             return s_axes.TryGetValue(axisName, out value) ? value : 0f;
         }
 
-        public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
         public static bool GetButton(string buttonName) { return s_held.Contains(buttonName); }
         public static bool GetButtonDown(string buttonName) { return s_down.Contains(buttonName); }
         public static bool GetKey(KeyCode key) { return s_held.Contains(Key(key)); }
         public static bool GetKeyDown(KeyCode key) { return s_down.Contains(Key(key)); }
-        public static bool GetMouseButton(int button) { return s_held.Contains(Mouse(button)); }
         public static bool GetMouseButtonDown(int button) { return s_down.Contains(Mouse(button)); }
         public static Touch[] touches { get { return (Touch[])s_touches.Clone(); } }
         public static int touchCount { get { return s_touches.Length; } }
-        public static Touch GetTouch(int index) { return s_touches[index]; }
         public static string[] GetJoystickNames() { return (string[])s_joysticks.Clone(); }
     }
 
@@ -94,17 +90,14 @@ namespace UnityEngine
     public static class GUI
     {
         internal static readonly List<string> s_clicks = new List<string>();
-        internal static readonly List<string> s_shown = new List<string>();
 
         internal static bool Pressed(string text)
         {
-            s_shown.Add(text);
             return s_clicks.Remove(text);
         }
 
         public static bool Button(Rect position, string text) { return Pressed(text); }
         public static void DrawTexture(Rect position, Texture image) { }
-        public static void Label(Rect position, string text) { }
     }
 
     public static class GUILayout
@@ -113,7 +106,6 @@ namespace UnityEngine
         public static void BeginArea(Rect screenRect) { }
         public static void EndArea() { }
         public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
-        public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
     }
 
     public static class Gizmos

@@ -398,10 +398,6 @@ namespace UnityEngine
             return Coroutines.Start(this, Messages.CallForResult(this, methodName) as IEnumerator);
         }
 
-        public void StopAllCoroutines()
-        {
-            Coroutines.StopAll(this);
-        }
     }
 
     public sealed class Transform : Component, IEnumerable
@@ -473,9 +469,6 @@ namespace UnityEngine
             }
         }
 
-        public Transform root { get { return m_parent == null ? this : m_parent.root; } }
-        public int childCount { get { return m_children.Count; } }
-        public Transform GetChild(int index) { return m_children[index]; }
         public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
 
         public Transform Find(string name)
@@ -491,7 +484,6 @@ namespace UnityEngine
         }
 
         public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
-        public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
 
         public Vector3 TransformPoint(Vector3 point)
         {
@@ -504,8 +496,6 @@ namespace UnityEngine
             Vector3 s = lossyScale;
             return new Vector3(s.x == 0 ? 0 : local.x / s.x, s.y == 0 ? 0 : local.y / s.y, s.z == 0 ? 0 : local.z / s.z);
         }
-
-        public void Translate(Vector3 translation) { position += TransformDirection(translation); }
 
         /// <summary>Rotates about the object's own axes (z, then x, then y).</summary>
         public void Rotate(float xAngle, float yAngle, float zAngle)

@@ -28,7 +28,6 @@ namespace UnityEngine
         public static implicit operator LayerMask(int mask) { return new LayerMask { value = mask }; }
 
         public static int NameToLayer(string layerName) { return Array.IndexOf(s_names, layerName); }
-        public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? s_names[layer] ?? "" : ""; }
     }
 
     public class Collider : Component
@@ -125,9 +124,7 @@ namespace UnityEngine
     {
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
         public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-        public Vector3 velocity { get; set; }
         public Vector3 centerOfMass { get; set; }
-        public bool isKinematic { get; set; }
 
         public void MovePosition(Vector3 position) { transform.position = position; }
         public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
@@ -147,8 +144,6 @@ namespace UnityEngine
     {
         public Vector3 point { get; set; }
         public Vector3 normal { get; set; }
-        public Collider thisCollider { get; set; }
-        public Collider otherCollider { get; set; }
     }
 
     /// <summary>What the host sends with OnCollisionEnter/Stay.</summary>
@@ -156,7 +151,6 @@ namespace UnityEngine
     {
         public Collider collider { get; set; }
         public ContactPoint[] contacts { get; set; }
-        public Vector3 relativeVelocity { get; set; }
         public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
         public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
@@ -174,15 +168,12 @@ namespace UnityEngine
         public Collider collider { get; set; }
         public Vector3 point { get; set; }
         public Vector3 normal { get; set; }
-        public Vector3 moveDirection { get; set; }
-        public float moveLength { get; set; }
         public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
     }
 
     public static class Physics
     {
-        public const int IgnoreRaycastLayer = 4;
         public const int DefaultRaycastLayers = -5;
         public const int AllLayers = -1;
 
