@@ -262,7 +262,6 @@ public static class PlayerProfile
     
     public static void DeleteKey(string key)
     {
-        Load();
         SaveGameData currentProfile = m_playerSaves[m_currentSaveData];
         currentProfile.m_savedInts.Remove(key);
         currentProfile.m_savedFloats.Remove(key);

@@ -3,11 +3,6 @@ using Xunit;
 
 public class CameraTests : GameTest
 {
-	static void Near(Vector3 expected, Vector3 actual, float tolerance)
-	{
-		Assert.True((expected - actual).magnitude < tolerance, "expected " + expected + " got " + actual);
-	}
-
 	static void Walk(float direction, float seconds)
 	{
 		EngineHost.SetAxis("Horizontal", direction);

@@ -10,14 +10,7 @@ public class GroundEnemyTests : GameTest
 	/// <summary>The garden's ground and player, without the garden's own bugs.</summary>
 	public GroundEnemyTests()
 	{
-		EngineHost.Scene("Field", 31, () =>
-		{
-			PlayerStart start = new GameObject("Start").AddComponent<PlayerStart>();
-			start.m_playerType = GameManager.PlayerType.PLAYERTYPE_PLATFORMER;
-			start.transform.position = new Vector3(0, 1, 0);
-			GamePrefabs.Box("Ground", new Vector3(50, -0.5f, 0), new Vector3(120, 1, 4)).gameObject.layer = LayerMask.NameToLayer("Terrain");
-		});
-		Load(31);
+		Stage(() => { }, -10.0f, 110.0f);
 	}
 
 	static Health Player(Vector3 at, int health)

@@ -5,11 +5,6 @@ public class MathsTests : WorldTest
 {
 	const float Pi = Mathf.PI;
 
-	static void Near(Vector3 expected, Vector3 actual)
-	{
-		Assert.True((expected - actual).magnitude < 1e-4f, "expected " + expected + " got " + actual);
-	}
-
 	[Fact]
 	public void MapClampsToTheOutputRangeEitherWay()
 	{

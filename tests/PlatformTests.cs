@@ -24,7 +24,7 @@ public class PlatformTests : GameTest
 	public void TriggeredPlatformRunsOnceLandedAndResetsAfterBeingLeft()
 	{
 		PlayerTriggeredPlatform platform = null;
-		GameObject player = PlayerTests.Stage(() =>
+		GameObject player = Stage(() =>
 		{
 			platform = Platform<PlayerTriggeredPlatform>(new Vector3(10, 0, 0), 4);
 			platform.m_patrolRoute = Route(new Vector3(10, -0.5f, 0), new Vector3(10, 9.5f, 0));
@@ -47,7 +47,7 @@ public class PlatformTests : GameTest
 	[Fact]
 	public void ConveyorCarriesThePlayer()
 	{
-		GameObject player = PlayerTests.Stage(() => Platform<ConveyorBeltPlatform>(new Vector3(20, 0, 0), 30).m_speed = 5.0f);
+		GameObject player = Stage(() => Platform<ConveyorBeltPlatform>(new Vector3(20, 0, 0), 30).m_speed = 5.0f);
 		player.transform.position = new Vector3(10, 1, 0);
 		EngineHost.Run(1.0f);
 		Assert.InRange(player.transform.position.x, 14.8f, 15.1f);
@@ -56,7 +56,7 @@ public class PlatformTests : GameTest
 	[Fact]
 	public void WaterHoldsSoftLandingsAndGivesWayToHardOnes()
 	{
-		GameObject player = PlayerTests.Stage(() => Platform<WaterPlatform>(new Vector3(20, 0, 0), 10));
+		GameObject player = Stage(() => Platform<WaterPlatform>(new Vector3(20, 0, 0), 10));
 		player.transform.position = new Vector3(20, 3, 0);
 		EngineHost.Run(1.0f);
 		Assert.True(player.GetComponent<Health>().IsAlive);
@@ -65,7 +65,7 @@ public class PlatformTests : GameTest
 		EngineHost.Run(2.0f);
 		Assert.False(player.GetComponent<Health>().IsAlive);
 
-		player = PlayerTests.Stage(() => Platform<WaterPlatform>(new Vector3(20, 0, 0), 10).m_canBeWalkedOn = false);
+		player = Stage(() => Platform<WaterPlatform>(new Vector3(20, 0, 0), 10).m_canBeWalkedOn = false);
 		player.transform.position = new Vector3(20, 1.5f, 0);
 		EngineHost.Run(0.5f);
 		Assert.False(player.GetComponent<Health>().IsAlive);
@@ -75,7 +75,7 @@ public class PlatformTests : GameTest
 	public void PlantBendsTowardThePlayerOnIt()
 	{
 		AnimationState bend = null;
-		GameObject player = PlayerTests.Stage(() =>
+		GameObject player = Stage(() =>
 		{
 			Animation plant = new GameObject("Plant").AddComponent<Animation>();
 			plant.AddClip(new AnimationClip(), "BendAnimation");

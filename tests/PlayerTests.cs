@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -17,31 +16,6 @@ public class Footing : MonoBehaviour
 
 public class PlayerTests : GameTest
 {
-	/// <summary>A level with the player standing at the origin on ground from x -5 to 5, and whatever else the test builds.</summary>
-	public static GameObject Stage(Action build)
-	{
-		EngineHost.Scene("Stage", 30, () =>
-		{
-			PlayerStart start = new GameObject("Start").AddComponent<PlayerStart>();
-			start.m_playerType = GameManager.PlayerType.PLAYERTYPE_PLATFORMER;
-			start.transform.position = new Vector3(0, 1, 0);
-			GamePrefabs.Box("Ground", new Vector3(0, -0.5f, 0), new Vector3(10, 1, 4));
-			build();
-		});
-		Load(30);
-		return Game.PlayerObject;
-	}
-
-	static Health Enemy(Vector3 position)
-	{
-		BoxCollider box = GamePrefabs.Box("Enemy", position, Vector3.one);
-		box.tag = "Enemy";
-		box.gameObject.layer = LayerMask.NameToLayer("Enemy");
-		Health health = box.gameObject.AddComponent<Health>();
-		health.MaxHealth = 5;
-		return health;
-	}
-
 	[Fact]
 	public void PlayerWalksJumpsAndTellsTheGround()
 	{
@@ -96,7 +70,7 @@ public class PlayerTests : GameTest
 	{
 		PlayerProfile.SetValue("CharInfo/ZapperType", 2);
 		Health enemy = null;
-		GameObject player = Stage(() => enemy = Enemy(new Vector3(1.8f, 1, 0)));
+		GameObject player = Stage(() => enemy = Enemy("Enemy", new Vector3(1.8f, 1, 0)));
 		EngineHost.SetAxis("Horizontal", 1.0f);
 		EngineHost.Step();
 		EngineHost.SetAxis("Horizontal", 0.0f);

@@ -3,14 +3,6 @@ using Xunit;
 
 public class WeaponTests : GameTest
 {
-	static Health Bug(string name, Vector3 position)
-	{
-		Health bug = GamePrefabs.Box(name, position, Vector3.one).gameObject.AddComponent<Health>();
-		bug.gameObject.layer = LayerMask.NameToLayer("Enemy");
-		bug.MaxHealth = 5;
-		return bug;
-	}
-
 	static ZapperMk3Gun Gun()
 	{
 		ZapperMk3Gun gun = null;
@@ -31,9 +23,9 @@ public class WeaponTests : GameTest
 	[Fact]
 	public void ZapperHitsTheClosestVisibleTargetAheadOnceAShot()
 	{
-		Health hidden = Bug("Hidden", new Vector3(3, 0, 0));
-		Health seen = Bug("Seen", new Vector3(5, 3, 0));
-		Health behind = Bug("Behind", new Vector3(-2, 0, 0));
+		Health hidden = Enemy("Hidden", new Vector3(3, 0, 0));
+		Health seen = Enemy("Seen", new Vector3(5, 3, 0));
+		Health behind = Enemy("Behind", new Vector3(-2, 0, 0));
 		GamePrefabs.Box("Wall", new Vector3(1.5f, 0, 0), new Vector3(0.5f, 1, 1)).gameObject.layer = LayerMask.NameToLayer("Terrain");
 		ZapperMk3Gun gun = Gun();
 		EngineHost.Step();
@@ -80,7 +72,7 @@ public class WeaponTests : GameTest
 	[Fact]
 	public void ShockStunsForAWhile()
 	{
-		Health bug = Bug("Bug", Vector3.zero);
+		Health bug = Enemy("Bug", Vector3.zero);
 		ElectrocutionEffect shock = bug.gameObject.AddComponent<ElectrocutionEffect>();
 		shock.m_zapTime = 1.0f;
 

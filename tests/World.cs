@@ -64,6 +64,11 @@ public abstract class WorldTest
 	{
 		return new GameObject(name).AddComponent<T>();
 	}
+
+	protected static void Near(Vector3 expected, Vector3 actual, float tolerance = 1e-4f)
+	{
+		Assert.True((expected - actual).magnitude < tolerance, "expected " + expected + " got " + actual);
+	}
 }
 
 /// <summary>
@@ -102,6 +107,36 @@ public abstract class GameTest : WorldTest
 		EngineHost.Step();
 		EngineHost.SetButton(button, false);
 		EngineHost.Step();
+	}
+
+	/// <summary>
+	/// A level with the player standing at the origin on terrain (by default from x -5 to 5, top at
+	/// y = 0), and whatever else the test builds.
+	/// </summary>
+	protected static GameObject Stage(Action build, float groundFrom = -5.0f, float groundTo = 5.0f)
+	{
+		EngineHost.Scene("Stage", 30, () =>
+		{
+			PlayerStart start = new GameObject("Start").AddComponent<PlayerStart>();
+			start.m_playerType = GameManager.PlayerType.PLAYERTYPE_PLATFORMER;
+			start.transform.position = new Vector3(0, 1, 0);
+			BoxCollider ground = GamePrefabs.Box("Ground", new Vector3((groundFrom + groundTo) * 0.5f, -0.5f, 0), new Vector3(groundTo - groundFrom, 1, 4));
+			ground.gameObject.layer = LayerMask.NameToLayer("Terrain");
+			build();
+		});
+		Load(30);
+		return Game.PlayerObject;
+	}
+
+	/// <summary>A one-unit box on the "Enemy" layer, tagged "Enemy", with five health.</summary>
+	protected static Health Enemy(string name, Vector3 position)
+	{
+		BoxCollider box = GamePrefabs.Box(name, position, Vector3.one);
+		box.tag = "Enemy";
+		box.gameObject.layer = LayerMask.NameToLayer("Enemy");
+		Health health = box.gameObject.AddComponent<Health>();
+		health.MaxHealth = 5;
+		return health;
 	}
 
 	protected static object Stored(string key, object defaultValue)
