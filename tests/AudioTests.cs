@@ -133,6 +133,5 @@ public class AudioTests : GameTest
 		AudioManager.AudioSourceElementMap none = null;
 		Audio.Stop(none);
 		Audio.UpdateVolume(none, 1.0f);
-		Assert.Empty(EngineHost.Errors);
 	}
 }

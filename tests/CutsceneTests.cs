@@ -82,7 +82,7 @@ public class CutsceneTests : GameTest
 		GameObject cutscenePrefab = EngineHost.Prefab(null, root => root.name = "Menu Cutscene");
 		for (int level = 21; level <= 22; ++level)
 		{
-			EngineHost.Scene("Menu " + level, level, () => new GameObject("Generator").AddComponent<MainMenuCutsceneGen>().m_mainMenuCutscene = cutscenePrefab);
+			Level("Menu " + level, level, () => new GameObject("Generator").AddComponent<MainMenuCutsceneGen>().m_mainMenuCutscene = cutscenePrefab);
 		}
 
 		EngineHost.Start(21);

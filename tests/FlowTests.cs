@@ -26,7 +26,6 @@ public class GameStartTests : GameTest
 		Assert.Equal(360, Screen.height);
 		Assert.Contains("start-session HOST-ANALYTICS-KEY", FlurryAndroid.log);
 		Assert.Same(game, GameManager.Instance);
-		Assert.Empty(EngineHost.Errors);
 	}
 
 	[Fact]
@@ -68,7 +67,7 @@ public class PlayerSpawnTests : GameTest
 	public void EnemiesWithinFiftyUnitsOfThePlayerRun()
 	{
 		GameObject near = null, far = null, behind = null;
-		EngineHost.Scene("Arena", 20, () =>
+		Level("Arena", 20, () =>
 		{
 			new GameObject("Start").AddComponent<PlayerStart>().m_playerType = GameManager.PlayerType.PLAYERTYPE_PLATFORMER;
 			near = new GameObject("Near") { tag = "Enemy" };

@@ -35,7 +35,6 @@ public class FlyingEnemyTests : GameTest
 		EngineHost.Run(1);
 		Assert.False(player.IsAlive);
 		Assert.True(animator.GetBool("Kill"));
-		Assert.Empty(EngineHost.Errors);
 	}
 
 	[Fact]
@@ -56,7 +55,6 @@ public class FlyingEnemyTests : GameTest
 		Assert.Equal(2, player.HealthValue);
 		Hit(drone, DamageInfo.DamageType.Swatter_MK1);
 		Assert.Equal(1, health.HealthValue);
-		Assert.Empty(EngineHost.Errors);
 	}
 
 	[Fact]
@@ -86,7 +84,6 @@ public class FlyingEnemyTests : GameTest
 		EngineHost.Run(1);
 		Assert.True(bee == null);
 		Assert.Equal(1, player.HealthValue);
-		Assert.Empty(EngineHost.Errors);
 	}
 }
 
@@ -206,7 +203,6 @@ public class ChaseTests : GameTest
 		EngineHost.Run(1);
 		Assert.True(m_flyer == null);
 		Assert.NotNull(Game.PlayerObject);
-		Assert.Empty(EngineHost.Errors);
 	}
 
 	[Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -11,7 +12,7 @@ using Xunit;
 /// emptied, PlayerPrefs live in a folder of the test's own, and the game's static state is back at
 /// its first values.
 /// </summary>
-public abstract class WorldTest
+public abstract class WorldTest : IDisposable
 {
 	protected WorldTest()
 	{
@@ -39,6 +40,12 @@ public abstract class WorldTest
 		InvDatabase.list.Clear();
 		Localization.table.Clear();
 		UICamera.selectedObject = null;
+	}
+
+	/// <summary>A test fails when the engine logged an error it did not expect (and clear).</summary>
+	public void Dispose()
+	{
+		Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
 	}
 
 	static void ResetStatic(Type type, string field, object value)
@@ -109,13 +116,21 @@ public abstract class GameTest : WorldTest
 		EngineHost.Step();
 	}
 
+	/// <summary>Registers a scene of the build settings with its entry in the Game Level Info, as the editor's data holds both.</summary>
+	protected static void Level(string name, int buildIndex, Action build)
+	{
+		EngineHost.Scene(name, buildIndex, build);
+		GameLevelInfo info = GameLevelInfo.Instance;
+		info.m_levelInformation = info.m_levelInformation.Append(new GameLevelInfo.LevelStatistics { m_name = name, m_levelIndex = buildIndex }).ToArray();
+	}
+
 	/// <summary>
 	/// A level with the player standing at the origin on terrain (by default from x -5 to 5, top at
 	/// y = 0), and whatever else the test builds.
 	/// </summary>
 	protected static GameObject Stage(Action build, float groundFrom = -5.0f, float groundTo = 5.0f)
 	{
-		EngineHost.Scene("Stage", 30, () =>
+		Level("Stage", 30, () =>
 		{
 			PlayerStart start = new GameObject("Start").AddComponent<PlayerStart>();
 			start.m_playerType = GameManager.PlayerType.PLAYERTYPE_PLATFORMER;
