@@ -79,12 +79,12 @@ public class AudioManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// While the handle's sound still plays it is kept and returned instead of starting another.
+	/// While the handle's sound still plays, or is paused, it is kept and returned instead of starting another.
 	/// An unknown category or name plays nothing and returns null.
 	/// </summary>
 	public AudioSourceElementMap Play(string category, string name, Vector3 position, Transform follow, ref AudioSourceElementMap map)
 	{
-		if (map != null && map.m_source != null && map.m_source.isPlaying)
+		if (map != null && map.m_source != null && (map.m_source.isPlaying || map.m_paused))
 		{
 			return map;
 		}

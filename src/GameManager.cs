@@ -1511,6 +1511,7 @@ public class GameManager : MonoBehaviour
 	void CollectManageObjects()
 	{
 		List<GameObject> gameObjects = new List<GameObject>(1000);
+		m_activeObjectCount = 0;
 
 		foreach (string tag in TAGS_TO_MANAGE)
 		{

@@ -123,7 +123,7 @@ public class ZapperMk3Gun : MonoBehaviour
                 if (somethingHit == false)
                 {
                     // Ok, aim in the general direction of the player, and only closest one
-                    float angleFactor = Vector3.Dot(aimDirection.normalized, zapperRay);
+                    float angleFactor = Vector3.Dot(aimDirection.normalized, zapperRay.normalized);
                     float distance = aimDirection.magnitude;
                     const float coneAngle = 0.7071f;
                     if (angleFactor > coneAngle && distance < closestDistance)

@@ -108,12 +108,15 @@ public class AudioTests : GameTest
 	[Fact]
 	public void PauseHoldsPlayingSoundsOnly()
 	{
-		AudioManager.AudioSourceElementMap theme = Audio.Play("Music", "Theme", Vector3.zero);
+		AudioManager.AudioSourceElementMap theme = null;
+		Audio.Play("Music", "Theme", Vector3.zero, null, ref theme);
 		AudioManager.AudioSourceElementMap charge = Audio.Play("LadyBug", "Charge", Vector3.zero);
 		Audio.Stop(charge);
 
 		Audio.PauseAll();
 		EngineHost.Run(2.0f);
+		// played again through its handle, as the leech plays its crawl every frame...
+		Assert.Same(theme, Audio.Play("Music", "Theme", Vector3.zero, null, ref theme));
 		Assert.False(theme.m_source.isPlaying);
 		Audio.UnpauseAll();
 

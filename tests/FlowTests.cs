@@ -87,6 +87,8 @@ public class PlayerSpawnTests : GameTest
 		EngineHost.Step();
 		Assert.True(near.activeSelf && far.activeSelf && !behind.activeSelf);
 		Assert.Equal(2, Game.ActiveObjectCount);
+		Load(20);
+		Assert.Equal(2, Game.ActiveObjectCount);
 	}
 
 	[Fact]

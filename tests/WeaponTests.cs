@@ -26,6 +26,7 @@ public class WeaponTests : GameTest
 		Health hidden = Enemy("Hidden", new Vector3(3, 0, 0));
 		Health seen = Enemy("Seen", new Vector3(5, 3, 0));
 		Health behind = Enemy("Behind", new Vector3(-2, 0, 0));
+		Health aside = Enemy("Aside", new Vector3(1, 2.5f, 0));
 		GamePrefabs.Box("Wall", new Vector3(1.5f, 0, 0), new Vector3(0.5f, 1, 1)).gameObject.layer = LayerMask.NameToLayer("Terrain");
 		ZapperMk3Gun gun = Gun();
 		EngineHost.Step();
@@ -43,6 +44,7 @@ public class WeaponTests : GameTest
 		Assert.Equal(3, seen.HealthValue);
 		Assert.Equal(5, hidden.HealthValue);
 		Assert.Equal(5, behind.HealthValue);
+		Assert.Equal(5, aside.HealthValue);
 	}
 
 	[Fact]
