@@ -182,6 +182,7 @@ public class PillBug : MonoBehaviour
     {
         // Sets the flag for any sensor; the name is not checked.
         m_playerDetected = true;
+        CurlUp();
     }
 
     void ObjectUndetected(ObjectSensor sensor)

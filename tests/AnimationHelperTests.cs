@@ -77,27 +77,27 @@ public class AnimationHelperTests : WorldTest
 	}
 
 	[Fact]
-	public void SpriteSheetOffsetFollowsTime()
+	public void SpriteSheetCopiesFollowTimeWithTheirOwnOffsets()
 	{
-		AnimatedTextureExtendedUV sheet = null;
-		EngineHost.Build(() =>
+		GameObject prefab = EngineHost.Prefab(null, go =>
 		{
-			GameObject go = new GameObject("Sheet");
-			go.AddComponent<MeshRenderer>();
-			sheet = go.AddComponent<AnimatedTextureExtendedUV>();
+			go.AddComponent<MeshRenderer>().material = new Material();
+			AnimatedTextureExtendedUV sheet = go.AddComponent<AnimatedTextureExtendedUV>();
 			sheet.colCount = 2;
 			sheet.rowCount = 4;
 			sheet.totalCells = 6;
-			sheet.rowNumber = 1;
 			sheet.fps = 10;
 		});
+		Renderer first = ((GameObject)Object.Instantiate(prefab)).renderer;
+		GameObject second = (GameObject)Object.Instantiate(prefab);
+		second.GetComponent<AnimatedTextureExtendedUV>().rowNumber = 1;
 
 		EngineHost.Step(16);
 
-		// 0.32 s at 10 fps is cell 3: column 1 of the second row, moved down one row by rowNumber.
-		Material material = sheet.renderer.material;
-		Assert.Equal(new Vector2(0.5f, 0.25f), material.GetTextureOffset("_MainTex"));
-		Assert.Equal(new Vector2(0.5f, 0.25f), material.GetTextureScale("_MainTex"));
+		// 0.32 s at 10 fps is cell 3: column 1 of the second row; rowNumber moves the second copy down one more row.
+		Assert.Equal(new Vector2(0.5f, 0.5f), first.material.GetTextureOffset("_MainTex"));
+		Assert.Equal(new Vector2(0.5f, 0.25f), second.renderer.material.GetTextureOffset("_MainTex"));
+		Assert.Equal(new Vector2(0.5f, 0.25f), second.renderer.material.GetTextureScale("_MainTex"));
 	}
 
 	[Fact]

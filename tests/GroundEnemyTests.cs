@@ -41,17 +41,22 @@ public class GroundEnemyTests : GameTest
 		Assert.True(done());
 	}
 
-	/// <summary>The AI's CurlUp, and Mecanim at the end of the curl.</summary>
+	/// <summary>The player in the bug's sensor asks it to roll up, and Mecanim goes into the end of the curl.</summary>
 	static Transform Curl(PillBug pill)
 	{
 		EngineHost.Step();
-		pill.CurlUp();
 		Animator open = pill.m_openRoot.GetComponent<Animator>();
 		Assert.True(open.GetBool("Roll Up"));
-		open.Play("Ball Up", 0, 1.0f);
-		EngineHost.Step();
+		open.CrossFade("Ball Up", 0.05f, 0, 1.0f);
+		EngineHost.Step(4);
 		Assert.False(pill.m_openRoot.activeSelf);
 		return pill.m_closedRoot.transform;
+	}
+
+	static bool Playing(string sound)
+	{
+		GameObject source = GameObject.Find(sound);
+		return source != null && source.GetComponent<AudioSource>().isPlaying;
 	}
 
 	[Fact]
@@ -147,7 +152,7 @@ public class GroundEnemyTests : GameTest
 		Health player = Player(new Vector3(105, 1, 0), 3);
 		PillBug pill = GamePrefabs.PlacePillBug(new Vector3(100, 0, 0), true);
 		Transform ball = Curl(pill);
-		Assert.True(pill.PlayerDetected);
+		Assert.True(pill.PlayerDetected && Playing("Sound PillBug/CurlUp"));
 
 		Animator closed = ball.GetComponent<Animator>();
 		float furthest = 0.0f;
@@ -160,13 +165,31 @@ public class GroundEnemyTests : GameTest
 		Assert.InRange(furthest, 109.4f, 110.0f);
 		Assert.InRange(furthest - ball.position.x, 0.1f, 0.15f);
 
-		closed.Play("Unball", 0, 1.0f);
-		pill.m_openRoot.GetComponent<Animator>().Play("Walk");
-		EngineHost.Step(2);
-		Assert.True(pill.m_openRoot.activeSelf);
+		closed.CrossFade("Unball", 0.05f, 0, 1.0f);
+		EngineHost.Step(5);
+		Assert.True(pill.m_openRoot.activeSelf && Playing("Sound PillBug/Unroll"));
 		Assert.False(ball.gameObject.activeSelf);
-		Assert.Equal(ball.position.x, pill.m_openRoot.transform.position.x, 1);
+		Assert.InRange(pill.m_openRoot.transform.position.x - ball.position.x, -0.05f, 0.05f);
 		Assert.Equal(0.0f, pill.m_openRoot.transform.position.y, 3);
+		Animator open = pill.m_openRoot.GetComponent<Animator>();
+		Assert.Equal(Animator.StringToHash("Base Layer.Walk"), open.GetCurrentAnimatorStateInfo(0).nameHash);
+		Assert.False(open.GetBool("Roll Up"));
+	}
+
+	[Fact]
+	public void GardenPillBugWalksInOneFormAndRollsUpAtThePlayer()
+	{
+		Load(GamePrefabs.GardenLevel);
+		PillBug pill = (PillBug)UnityEngine.Object.FindObjectOfType(typeof(PillBug));
+		Transform open = pill.m_openRoot.transform;
+		EngineHost.Run(2.0f);
+		Assert.False(pill.m_closedRoot.activeSelf);
+		Assert.InRange(open.position.x, 24.9f, 25.1f);
+		Assert.False(open.GetComponent<Animator>().GetBool("Roll Up"));
+
+		Game.PlayerObject.transform.position = open.position + new Vector3(-3, 1, 0);
+		EngineHost.Step();
+		Assert.True(open.GetComponent<Animator>().GetBool("Roll Up"));
 	}
 
 	[Fact]
@@ -284,7 +307,9 @@ public class GroundEnemyTests : GameTest
 
 		PillBug pill = GamePrefabs.PlacePillBug(new Vector3(50, 0, 0), false);
 		pill.GetComponent<ElectrocutionEffect>().m_zapTime = 0.5f;
+		player.transform.position = new Vector3(47, 1, 0);
 		Transform ball = Curl(pill);
+		player.transform.position = new Vector3(33, 1, 0);
 		Attack attack = ball.GetComponent<PillBugCurledUp>().m_attack;
 		EngineHost.Run(0.8f);
 		pill.TakeDamage(new DamageInfo { damageType = DamageInfo.DamageType.Zapper_MK1 });
@@ -319,9 +344,10 @@ public class GroundEnemyTests : GameTest
 	[Fact]
 	public void PillBugWaitsAgainEachTimeItsSensorSeesThePlayer()
 	{
-		Health player = Player(new Vector3(40, 1, 0), 1);
+		Health player = Player(new Vector3(57, 1, 0), 1);
 		PillBug pill = GamePrefabs.PlacePillBug(new Vector3(60, 0, 0), false);
 		Transform ball = Curl(pill);
+		player.transform.position = new Vector3(40, 1, 0);
 		Attack attack = ball.GetComponent<PillBugCurledUp>().m_attack;
 		EngineHost.Run(0.4f);
 		player.transform.position = new Vector3(57, 1, 0);

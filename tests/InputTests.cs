@@ -8,13 +8,12 @@ public class InputTests : GameTest
 		return new Touch { fingerId = id, position = new Vector2(x, y), phase = phase };
 	}
 
-	/// <summary>The input manager with a touch overlay in the scene (jump at the bottom right of 1280 x 720).</summary>
+	/// <summary>The input manager in the garden level, with its touch overlay (jump at the bottom right of 1280 x 720).</summary>
 	static InputManager TouchInput(out LevelOverlay overlay)
 	{
-		InputManager input = Game.InputManager;
-		overlay = GamePrefabs.TouchOverlay();
-		EngineHost.Step();
-		return input;
+		Load(GamePrefabs.GardenLevel);
+		overlay = (LevelOverlay)Object.FindObjectOfType(typeof(LevelOverlay));
+		return Game.InputManager;
 	}
 
 	[Fact]
@@ -101,6 +100,16 @@ public class InputTests : GameTest
 		EngineHost.SetTouches(Finger(7, 1180, 80, TouchPhase.Began));
 		EngineHost.Step();
 		Assert.True(input.FirePressed && !input.JumpPressed);
+	}
+
+	[Fact]
+	public void ALevelWithWindowsTouchLoads()
+	{
+		Level("Windows Touch", 23, () => new GameObject("Multitouch").AddComponent<WindowsMultitouch>());
+		Load(23);
+		WindowsMultitouch touch = (WindowsMultitouch)Object.FindObjectOfType(typeof(WindowsMultitouch));
+		Assert.Equal(2, touch.MaxNumTouches);
+		Assert.True(UnityDefines.IsTouch && touch.NumTouches == 0);
 	}
 
 	[Fact]

@@ -8,10 +8,11 @@ using UnityEngine;
 public static partial class GamePrefabs
 {
 	/// <summary>
-	/// One ladybug and one leech on the garden's ground, past the checkpoint.
+	/// One pill bug, one ladybug and one leech on the garden's ground, past the checkpoint.
 	/// </summary>
 	public static void GardenEnemies()
 	{
+		PlacePillBug(new Vector3(27, 0, 0), false);
 		PlaceLadyBug(new Vector3(30, 0, 0), false);
 		PlaceLeech(new Vector3(40, 0, 0));
 	}
@@ -30,6 +31,16 @@ public static partial class GamePrefabs
 		body.gameObject.AddComponent<Animator>().Play(defaultState);
 		body.gameObject.AddComponent<BugMotor>();
 		return body.gameObject;
+	}
+
+	/// <summary>
+	/// Tells the receiver when the bug's animator begins and ends a transition.
+	/// </summary>
+	static void AnimatorEvents(GameObject bug, GameObject receiver)
+	{
+		AnimatorEventGenerator events = bug.AddComponent<AnimatorEventGenerator>();
+		EngineHost.SetField(events, "m_animatorToMonitor", bug.GetComponent<Animator>());
+		EngineHost.SetField(events, "m_messageReceiver", receiver);
 	}
 
 	/// <summary>
@@ -118,9 +129,7 @@ public static partial class GamePrefabs
 		{
 			GameObject bug = Bug("Leech", position, false, new Vector3(1, 0.8f, 1.5f), "Idle");
 			bug.AddComponent<Health>();
-			AnimatorEventGenerator events = bug.AddComponent<AnimatorEventGenerator>();
-			EngineHost.SetField(events, "m_animatorToMonitor", bug.GetComponent<Animator>());
-			EngineHost.SetField(events, "m_messageReceiver", bug);
+			AnimatorEvents(bug, bug);
 			Sensor(bug, "Attack", new Vector3(0, 0.4f, 0), new Vector3(1, 0.8f, 3.5f), bug);
 			leech = bug.AddComponent<Leech>();
 			leech.m_fallRange = 2.0f;
@@ -130,6 +139,7 @@ public static partial class GamePrefabs
 
 	/// <summary>
 	/// The walking form and the rolling ball under one root, the ball switched off by the PillBug.
+	/// Only the root is tagged "Enemy", so the game's object manager switches the bug on and off whole.
 	/// </summary>
 	public static PillBug PlacePillBug(Vector3 position, bool faceRight)
 	{
@@ -145,10 +155,15 @@ public static partial class GamePrefabs
 
 			pillBug.m_openRoot = Bug("Open", position, faceRight, new Vector3(1, 1, 2), "Walk");
 			pillBug.m_openRoot.transform.parent = root.transform;
+			pillBug.m_openRoot.tag = "Untagged";
+			pillBug.m_openRoot.AddComponent<AIBehaviors>();
+			AnimatorEvents(pillBug.m_openRoot, root);
 			Sensor(pillBug.m_openRoot, "Charge", new Vector3(0, 1, 3), new Vector3(1, 2, 5), root);
 
 			GameObject ball = Bug("Closed", position, faceRight, Vector3.one, "Ball");
 			ball.transform.parent = root.transform;
+			ball.tag = "Untagged";
+			AnimatorEvents(ball, root);
 			ball.AddComponent<Rigidbody>();
 			ball.GetComponent<BugMotor>().m_detectOnly = true;
 			Sensor(ball, "Charge Sensor", new Vector3(0, 1, 3), new Vector3(1, 2, 5), ball);

@@ -54,8 +54,8 @@ public static partial class GamePrefabs
 	}
 
 	/// <summary>
-	/// A straight run along the ground: fly eggs and biomass on the way, a checkpoint, a ladybug and
-	/// a leech further on, and a camera that follows the player.
+	/// A straight run along the ground: fly eggs and biomass on the way, a checkpoint, a pill bug, a
+	/// ladybug and a leech further on, a camera that follows the player, and the touch overlay.
 	/// </summary>
 	static void GardenScene()
 	{
@@ -80,6 +80,7 @@ public static partial class GamePrefabs
 
 		Checkpoint checkpoint = Box("Checkpoint", new Vector3(15, 1, 0), new Vector3(1, 10, 4), true).gameObject.AddComponent<Checkpoint>();
 		checkpoint.m_spawnPoint = checkpoint.transform;
+		TouchOverlay();
 		GardenEnemies();
 	}
 }

@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Does the engine's part for one short session: registers the prefabs and scenes, opens the main
 /// menu, loads the garden level through the loading screen, runs the player right along it with a
-/// pause on the way, ends the level and prints what the game did.
+/// pause on the way until a pill bug curls up, ends the level and prints what the game did.
 /// </summary>
 public static class Program
 {
@@ -44,6 +44,7 @@ public static class Program
 		EngineHost.Run(2.5f);
 		EngineHost.SetAxis("Horizontal", 0.0f);
 		Report("Ran right");
+		CurlPillBug();
 
 		s_game.OnLevelEnd(false, true);
 		Report("Level ended");
@@ -57,6 +58,25 @@ public static class Program
 			Console.WriteLine("  errors: " + EngineHost.Errors.Count);
 			Environment.ExitCode = 1;
 		}
+	}
+
+	/// <summary>
+	/// Mecanim's part: the pill bug that saw the player asked to roll up, so its animator plays the
+	/// curl through to the end.
+	/// </summary>
+	static void CurlPillBug()
+	{
+		PillBug pillBug = (PillBug)UnityEngine.Object.FindObjectOfType(typeof(PillBug));
+		Animator open = pillBug.m_openRoot.GetComponent<Animator>();
+		Console.WriteLine("  pill bug saw the player: " + pillBug.PlayerDetected + ", rolls up: " + open.GetBool("Roll Up"));
+		if (open.GetBool("Roll Up"))
+		{
+			open.CrossFade("Ball Up", 0.1f);
+			EngineHost.Step(2);
+			Console.WriteLine("  curl sound playing: " + (GameObject.Find("Sound PillBug/CurlUp") != null));
+			EngineHost.Run(1.2f);
+		}
+		Console.WriteLine("  pill bug curled up: " + pillBug.m_closedRoot.activeSelf);
 	}
 
 	static void Press(KeyCode key)

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's animation (UnityEngine.Animator, AnimatorStateInfo, Animation,
 // AnimationState, AnimationClip). No state machine runs and nothing is blended: the host sets each
 // layer's state with Animator.Play or CrossFade, the state's time runs on with the game's time, and
-// the parameters the scripts set are kept and read back.
+// the parameters the scripts set are kept and read back. The first state played on the base layer is
+// the default one: as in Unity 4, an animator switched off goes back to it, with its parameters cleared.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -39,6 +40,7 @@ namespace UnityEngine
         }
 
         List<Layer> m_layers = new List<Layer> { new Layer { m_weight = 1f } };
+        int m_defaultState;
         Dictionary<string, bool> m_bools = new Dictionary<string, bool>();
         Dictionary<string, float> m_floats = new Dictionary<string, float>();
         Dictionary<AvatarIKGoal, Vector3> m_ikPositions = new Dictionary<AvatarIKGoal, Vector3>();
@@ -114,6 +116,17 @@ namespace UnityEngine
             l.m_current = StateHash(stateName, Math.Max(0, layer));
             l.m_time = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime * StateLength;
             l.m_next = 0;
+            if (m_defaultState == 0 && layer <= 0)
+            {
+                m_defaultState = l.m_current;
+            }
+        }
+
+        void OnDisable()
+        {
+            m_layers = new List<Layer> { new Layer { m_weight = 1f, m_current = m_defaultState } };
+            m_bools.Clear();
+            m_floats.Clear();
         }
 
         public void CrossFade(string stateName, float transitionDuration) { CrossFade(stateName, transitionDuration, -1, float.NegativeInfinity); }

@@ -10,8 +10,17 @@ namespace UnityEngine
     {
         Dictionary<string, Vector2> m_offsets = new Dictionary<string, Vector2>();
         Dictionary<string, Vector2> m_scales = new Dictionary<string, Vector2>();
+        internal Renderer m_owner;
 
-        public Color color { get; set; }
+        public Material()
+        {
+        }
+
+        public Material(Material source)
+        {
+            m_offsets = new Dictionary<string, Vector2>(source.m_offsets);
+            m_scales = new Dictionary<string, Vector2>(source.m_scales);
+        }
 
         public void SetTextureOffset(string propertyName, Vector2 offset) { m_offsets[propertyName] = offset; }
         public Vector2 GetTextureOffset(string propertyName) { Vector2 v; return m_offsets.TryGetValue(propertyName, out v) ? v : Vector2.zero; }
@@ -22,15 +31,24 @@ namespace UnityEngine
     public class Renderer : Component
     {
         Material m_material;
-        bool m_enabled = true;
 
-        public bool enabled { get { return m_enabled; } set { m_enabled = value; } }
-
-        /// <summary>The renderer's own material, made on first use.</summary>
+        /// <summary>The renderer's own material: made on first use, and copied the first time a clone reads the one it was cloned with.</summary>
         public Material material
         {
-            get { return m_material ?? (m_material = new Material()); }
-            set { m_material = value; }
+            get
+            {
+                if (m_material == null || m_material.m_owner != this)
+                {
+                    m_material = m_material == null ? new Material() : new Material(m_material);
+                    m_material.m_owner = this;
+                }
+                return m_material;
+            }
+            set
+            {
+                m_material = value;
+                m_material.m_owner = this;
+            }
         }
     }
 

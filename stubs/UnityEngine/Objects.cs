@@ -1,9 +1,11 @@
 // Stand-in for the Unity engine's object model (UnityEngine.Object, GameObject, Component, Transform,
 // Behaviour, MonoBehaviour). Destroyed objects compare equal to null, components get Unity's messages
-// (Awake, OnEnable, OnDisable, OnDestroy) and SendMessage reaches methods of any access by name.
+// (Awake, OnEnable, OnDisable, OnDestroy) and SendMessage reaches methods of any access by name. As in
+// Unity, the script bases have sequential layout, so a script may declare one.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Runtime.InteropServices;
 
 namespace UnityEngine
 {
@@ -13,6 +15,7 @@ namespace UnityEngine
         DontRequireReceiver
     }
 
+    [StructLayout(LayoutKind.Sequential)]
     public class Object
     {
         internal bool m_destroyed;
@@ -312,6 +315,7 @@ namespace UnityEngine
         }
     }
 
+    [StructLayout(LayoutKind.Sequential)]
     public class Component : Object
     {
         internal GameObject m_gameObject;
@@ -354,6 +358,7 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value, SendMessageOptions options) { m_gameObject.SendMessage(methodName, value, options); }
     }
 
+    [StructLayout(LayoutKind.Sequential)]
     public class Behaviour : Component
     {
         internal bool m_enabled = true;
@@ -384,6 +389,7 @@ namespace UnityEngine
         }
     }
 
+    [StructLayout(LayoutKind.Sequential)]
     public class MonoBehaviour : Behaviour
     {
         internal bool m_started;
