@@ -27,7 +27,7 @@ public class ControllerContacts : MonoBehaviour
 			}
 			if (ground != null)
 			{
-				ControllerColliderHit hit = new ControllerColliderHit { controller = controller, collider = ground, normal = Vector3.up, point = new Vector3(body.center.x, ground.bounds.max.y, body.center.z) };
+				ControllerColliderHit hit = new ControllerColliderHit { collider = ground, normal = Vector3.up, point = new Vector3(body.center.x, ground.bounds.max.y, body.center.z) };
 				controller.SendMessage("OnControllerColliderHit", hit, SendMessageOptions.DontRequireReceiver);
 			}
 		}

@@ -22,8 +22,8 @@ public class InvBaseItem
     public int id16;
     public string name;
     public Slot slot;
-    public int minItemLevel = 1;
-    public int maxItemLevel = 50;
+    public int minItemLevel;
+    public int maxItemLevel;
 }
 
 public class InvGameItem

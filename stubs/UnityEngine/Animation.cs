@@ -107,7 +107,6 @@ namespace UnityEngine
         }
 
         public void Play(string stateName) { Play(stateName, -1, float.NegativeInfinity); }
-        public void Play(string stateName, int layer) { Play(stateName, layer, float.NegativeInfinity); }
 
         /// <summary>Switches the layer (0 when -1) to the state at once, at the normalised time given (else its start).</summary>
         public void Play(string stateName, int layer, float normalizedTime)
@@ -130,7 +129,6 @@ namespace UnityEngine
         }
 
         public void CrossFade(string stateName, float transitionDuration) { CrossFade(stateName, transitionDuration, -1, float.NegativeInfinity); }
-        public void CrossFade(string stateName, float transitionDuration, int layer) { CrossFade(stateName, transitionDuration, layer, float.NegativeInfinity); }
 
         /// <summary>Starts a transition: the state is the next one, and becomes the current one once the duration (in seconds) has passed.</summary>
         public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime)
@@ -192,7 +190,6 @@ namespace UnityEngine
 
     public class AnimationClip : Object
     {
-        public float length { get; set; }
     }
 
     public class AnimationState

@@ -42,7 +42,6 @@ namespace UnityEngine
 
         public static int loadedLevel { get { return s_loadedLevel; } }
         public static string loadedLevelName { get { return s_loadedLevelName; } }
-        public static bool isPlaying { get { return true; } }
 
         public static string temporaryCachePath
         {
@@ -293,15 +292,11 @@ namespace UnityEngine
         }
 
         public static int GetInt(string key) { return Get(key, 0); }
-        public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
         public static float GetFloat(string key) { return Get(key, 0f); }
-        public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
         public static string GetString(string key) { return Get(key, ""); }
-        public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
         public static void SetInt(string key, int value) { Values[key] = value; }
         public static void SetFloat(string key, float value) { Values[key] = value; }
         public static void SetString(string key, string value) { Values[key] = value; }
-        public static void DeleteKey(string key) { Values.Remove(key); }
 
         /// <summary>Writes every value to the prefs file.</summary>
         public static void Save()
@@ -326,13 +321,11 @@ namespace UnityEngine
 
         public static int width { get { return s_width; } }
         public static int height { get { return s_height; } }
-        public static bool fullScreen { get; set; }
 
         public static void SetResolution(int width, int height, bool fullscreen)
         {
             s_width = width;
             s_height = height;
-            fullScreen = fullscreen;
         }
     }
 
@@ -363,9 +356,6 @@ namespace UnityEngine
             EngineHost.Errors.Add(exception.ToString());
             Console.Error.WriteLine(exception);
         }
-
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
     }
 
     /// <summary>Answers Java calls from EngineHost.Android (keyed "class.member"), else with default values; an object answer is an empty object named by that key.</summary>
@@ -414,10 +404,9 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
+        public Type m_Type0;
 
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
     }
 }
 

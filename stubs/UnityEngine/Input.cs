@@ -110,8 +110,6 @@ namespace UnityEngine
 
     public static class Gizmos
     {
-        public static Color color { get; set; }
         public static void DrawRay(Vector3 from, Vector3 direction) { }
-        public static void DrawLine(Vector3 from, Vector3 to) { }
     }
 }

@@ -13,10 +13,6 @@ namespace UnityEngine
 
         static LayerMask()
         {
-            s_names[0] = "Default";
-            s_names[1] = "TransparentFX";
-            s_names[2] = "Ignore Raycast";
-            s_names[4] = "Water";
             s_names[8] = "Terrain";
             s_names[9] = "Zak";
             s_names[10] = "Enemy";
@@ -66,25 +62,6 @@ namespace UnityEngine
         public override Bounds bounds { get { return WorldBox(m_center, m_size * 0.5f); } }
     }
 
-    public class SphereCollider : Collider
-    {
-        Vector3 m_center = Vector3.zero;
-        float m_radius = 0.5f;
-
-        public Vector3 center { get { return m_center; } set { m_center = value; } }
-        public float radius { get { return m_radius; } set { m_radius = value; } }
-
-        public override Bounds bounds
-        {
-            get
-            {
-                Vector3 s = transform.lossyScale;
-                float r = m_radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
-                return new Bounds(transform.TransformPoint(m_center), new Vector3(r, r, r) * 2f);
-            }
-        }
-    }
-
     public enum CollisionFlags
     {
         None = 0,
@@ -96,19 +73,14 @@ namespace UnityEngine
     /// <summary>Move shifts the object by the motion it is given (nothing stops it) and keeps motion / deltaTime as the velocity.</summary>
     public class CharacterController : Collider
     {
-        Vector3 m_center = Vector3.zero;
-        float m_height = 2f;
-        float m_radius = 0.5f;
         Vector3 m_velocity;
 
-        public Vector3 center { get { return m_center; } set { m_center = value; } }
-        public float height { get { return m_height; } set { m_height = value; } }
-        public float radius { get { return m_radius; } set { m_radius = value; } }
         public Vector3 velocity { get { return m_velocity; } }
 
+        /// <summary>A capsule two units high and half a unit in radius, centred on the object.</summary>
         public override Bounds bounds
         {
-            get { return WorldBox(m_center, new Vector3(m_radius, Math.Max(m_height * 0.5f, m_radius), m_radius)); }
+            get { return WorldBox(Vector3.zero, new Vector3(0.5f, 1f, 0.5f)); }
         }
 
         public CollisionFlags Move(Vector3 motion)
@@ -134,15 +106,11 @@ namespace UnityEngine
     {
         public Vector3 point { get; set; }
         public Vector3 normal { get; set; }
-        public float distance { get; set; }
         public Collider collider { get; set; }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
     }
 
     public struct ContactPoint
     {
-        public Vector3 point { get; set; }
         public Vector3 normal { get; set; }
     }
 
@@ -152,8 +120,6 @@ namespace UnityEngine
         public Collider collider { get; set; }
         public ContactPoint[] contacts { get; set; }
         public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 
         public Collision()
         {
@@ -164,12 +130,10 @@ namespace UnityEngine
     /// <summary>What the host sends with OnControllerColliderHit.</summary>
     public class ControllerColliderHit
     {
-        public CharacterController controller { get; set; }
         public Collider collider { get; set; }
         public Vector3 point { get; set; }
         public Vector3 normal { get; set; }
         public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
     }
 
     public static class Physics
@@ -180,7 +144,7 @@ namespace UnityEngine
         static Vector3 s_gravity = new Vector3(0f, -9.81f, 0f);
         static HashSet<(Collider, Collider)> s_touching = new HashSet<(Collider, Collider)>();
 
-        public static Vector3 gravity { get { return s_gravity; } set { s_gravity = value; } }
+        public static Vector3 gravity { get { return s_gravity; } }
 
         static List<Collider> Live(int layerMask)
         {
@@ -228,7 +192,7 @@ namespace UnityEngine
                 {
                     best = t;
                     found = true;
-                    hitInfo = new RaycastHit { point = origin + dir * t, normal = normal, distance = t, collider = c };
+                    hitInfo = new RaycastHit { point = origin + dir * t, normal = normal, collider = c };
                 }
             }
             return found;
