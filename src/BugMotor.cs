@@ -8,7 +8,7 @@ using UnityEngine;
 /// The detectors tell the bug's other scripts what they find:
 /// "WallDetected"(RaycastHit) every time terrain or the player is ahead, "BeginTurnAround" when the
 /// way ahead becomes blocked by a wall or the ground ends, and "OnLanded" when the bug reaches the
-/// ground after a fall.
+/// ground after a fall. The parent hears "PositionUpdated"(Vector3) after each step that moves it.
 /// </summary>
 public class BugMotor : MonoBehaviour
 {
@@ -167,6 +167,12 @@ public class BugMotor : MonoBehaviour
 		{
 			m_fallSpeed += Physics.gravity.y * Time.fixedDeltaTime;
 			transform.position += Vector3.up * (m_fallSpeed * Time.fixedDeltaTime);
+		}
+
+		// a parent made of several bodies (the pill bug) places the others where this one walked to...
+		if (transform.parent != null)
+		{
+			transform.parent.SendMessage("PositionUpdated", transform.position, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 

@@ -188,8 +188,8 @@ public class GroundEnemyTests : GameTest
 		Assert.False(open.GetComponent<Animator>().GetBool("Roll Up"));
 
 		Game.PlayerObject.transform.position = open.position + new Vector3(-3, 1, 0);
-		EngineHost.Step();
-		Assert.True(open.GetComponent<Animator>().GetBool("Roll Up"));
+		Transform ball = Curl(pill);
+		Assert.InRange(ball.position.x, open.position.x - 1, open.position.x + 1);
 	}
 
 	[Fact]
@@ -347,16 +347,17 @@ public class GroundEnemyTests : GameTest
 		Health player = Player(new Vector3(57, 1, 0), 1);
 		PillBug pill = GamePrefabs.PlacePillBug(new Vector3(60, 0, 0), false);
 		Transform ball = Curl(pill);
+		float x = ball.position.x;
 		player.transform.position = new Vector3(40, 1, 0);
 		Attack attack = ball.GetComponent<PillBugCurledUp>().m_attack;
 		EngineHost.Run(0.4f);
 		player.transform.position = new Vector3(57, 1, 0);
 		EngineHost.Run(0.4f);
 		Assert.False(attack.IsAttackEnabled());
-		Assert.Equal(60.0f, ball.position.x, 3);
+		Assert.Equal(x, ball.position.x, 3);
 		EngineHost.Run(0.2f);
 		Assert.True(attack.IsAttackEnabled());
-		Assert.True(ball.position.x < 59.9f);
+		Assert.True(ball.position.x < x - 0.1f);
 	}
 
 	[Fact]

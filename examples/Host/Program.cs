@@ -76,7 +76,8 @@ public static class Program
 			Console.WriteLine("  curl sound playing: " + (GameObject.Find("Sound PillBug/CurlUp") != null));
 			EngineHost.Run(1.2f);
 		}
-		Console.WriteLine("  pill bug curled up: " + pillBug.m_closedRoot.activeSelf);
+		Console.WriteLine("  pill bug curled up: " + pillBug.m_closedRoot.activeSelf + ", ball at x " + pillBug.m_closedRoot.transform.position.x.ToString("0.0")
+			+ ", walking form stood at x " + pillBug.m_openRoot.transform.position.x.ToString("0.0"));
 	}
 
 	static void Press(KeyCode key)
