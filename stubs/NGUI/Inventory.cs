@@ -49,11 +49,9 @@ public class InvGameItem
 
     public InvGameItem(int id, InvBaseItem baseItem)
     {
-        baseItemID = id;
         this.baseItem = baseItem;
     }
 
-    public int baseItemID { get; private set; }
     public InvBaseItem baseItem { get; private set; }
 }
 

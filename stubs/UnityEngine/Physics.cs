@@ -32,7 +32,6 @@ namespace UnityEngine
 
         public bool enabled { get { return m_enabled; } set { m_enabled = value; } }
         public bool isTrigger { get; set; }
-        public Rigidbody attachedRigidbody { get { return GetComponent<Rigidbody>(); } }
 
         /// <summary>The world axis-aligned box around the collider.</summary>
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
@@ -62,14 +61,6 @@ namespace UnityEngine
         public override Bounds bounds { get { return WorldBox(m_center, m_size * 0.5f); } }
     }
 
-    public enum CollisionFlags
-    {
-        None = 0,
-        Sides = 1,
-        Above = 2,
-        Below = 4
-    }
-
     /// <summary>Move shifts the object by the motion it is given (nothing stops it) and keeps motion / deltaTime as the velocity.</summary>
     public class CharacterController : Collider
     {
@@ -83,12 +74,11 @@ namespace UnityEngine
             get { return WorldBox(Vector3.zero, new Vector3(0.5f, 1f, 0.5f)); }
         }
 
-        public CollisionFlags Move(Vector3 motion)
+        public void Move(Vector3 motion)
         {
             transform.position += motion;
             float dt = Time.deltaTime;
             m_velocity = dt > 0f ? motion / dt : Vector3.zero;
-            return CollisionFlags.None;
         }
     }
 
