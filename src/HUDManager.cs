@@ -198,11 +198,10 @@ public class HUDManager : MonoBehaviour {
 		EnableObjectList(m_platformerHUDObjects, enable);
 		
 		var currChar = GameManager.Instance.CurrentCharacterType;
-		// Only Ara gets the biomass display; it is also switched on when the platformer HUD is
-		// hidden for her, since this branch ignores enable.
+		// Only Ara gets the biomass display, and only with the platformer HUD.
 		if (currChar == GameManager.PlayerCharacterType.Ara)
 		{
-			NGUITools.SetActive(m_BiomassHUD, true);
+			NGUITools.SetActive(m_BiomassHUD, enable);
 		}
 		else
 		{

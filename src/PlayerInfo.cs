@@ -25,13 +25,13 @@ public class PlayerInfo
     { 
         get 
         {
-            // Reading loads from the profile once; setting does not load, so a set before any read
-            // is overwritten by the first Load.
+            // Reading or setting loads from the profile once, so a set is not overwritten by it.
             Load(); 
             return m_swatterLevel; 
         } 
         set
         {
+            Load();
             m_swatterLevel = value;
         }
     }
@@ -45,6 +45,7 @@ public class PlayerInfo
         }
         set
         {
+            Load();
             m_zapperLevel = value;
         }
     }
@@ -133,15 +134,15 @@ public class PlayerInfo
             get 
             {
                 Load();
-                // Reports true when the zapper was picked up in this level even if HasZapper was
-                // later set false.
+                // Reports true when the zapper was picked up in this level until HasZapper is set
+                // false.
                 return m_hasZapper || m_collectedZapper;
             }
             set
             {
                 Load();
-                // Any assignment marks the zapper as collected for this level, whatever the value.
-                m_collectedZapper = true;
+                // Setting true marks the zapper as collected for this level; setting false removes it.
+                m_collectedZapper = value;
                 m_hasZapper = value;
             }
         }

@@ -18,8 +18,8 @@ public static class PlayerProfile
             string saveValues = string.Empty;
             foreach (KeyValuePair<string, int> pair in m_savedInts)
             {
-                // Entries are stored as key~value^; a key or string containing ~ or ^ would break
-                // parsing back.
+                // Entries are stored as key~value^; a key containing ~ or ^ would break parsing
+                // back. String values write ~ as ~0 and ^ as ~1.
                 saveValues +=  pair.Key + "~" + pair.Value.ToString() + "^"; 
             }
             PlayerPrefs.SetString(name + "Int", saveValues);
@@ -35,7 +35,7 @@ public static class PlayerProfile
             saveValues = string.Empty;
             foreach (KeyValuePair<string, string> pair in m_savedStrings)
             {
-                saveValues +=  pair.Key + "~" + pair.Value.ToString() + "^"; 
+                saveValues +=  pair.Key + "~" + pair.Value.Replace("~", "~0").Replace("^", "~1") + "^"; 
             }
             PlayerPrefs.SetString(name + "String", saveValues);
         }
@@ -72,8 +72,8 @@ public static class PlayerProfile
             {
                 if (singleValue != string.Empty)
                 {
-                    string[] splitpair = singleValue.Split('~');
-                    m_savedStrings.Add(splitpair[0], splitpair[1]);
+                    string[] splitpair = singleValue.Split(new char[] { '~' }, 2);
+                    m_savedStrings.Add(splitpair[0], splitpair[1].Replace("~1", "^").Replace("~0", "~"));
                 }
             }
         }

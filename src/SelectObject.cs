@@ -8,8 +8,8 @@ public class SelectObject : MonoBehaviour {
 
 	void Start () {
 
-		// Always removes the Tegra object; the stock object stays in the scene.
-		Destroy(m_tegraObject);
+		// Keeps the Tegra object where Shield features are used, else the stock object.
+		Destroy(UnityDefines.UseShieldFeatures ? m_stockObject : m_tegraObject);
 
 		this.enabled = false;
 	}

@@ -51,18 +51,21 @@ public class UnityDefines
 			// Stock preset.
 			s_useTegraFeatures = s_isTegraChipset;
 
-			//TV check
-			AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-			AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-			AndroidJavaClass context = new AndroidJavaClass("android.content.Context");			
-			AndroidJavaObject uiModeServiceObject = context.GetStatic<AndroidJavaObject>("UI_MODE_SERVICE");
-			AndroidJavaObject uiModeManager = activity.Call<AndroidJavaObject>("getSystemService", uiModeServiceObject);
-			int tvMode = uiModeManager.Call<int>("getCurrentModeType");
+			//TV check, only where the Android bridge is
+			if (Application.platform == RuntimePlatform.Android)
+			{
+				AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+				AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+				AndroidJavaClass context = new AndroidJavaClass("android.content.Context");			
+				AndroidJavaObject uiModeServiceObject = context.GetStatic<AndroidJavaObject>("UI_MODE_SERVICE");
+				AndroidJavaObject uiModeManager = activity.Call<AndroidJavaObject>("getSystemService", uiModeServiceObject);
+				int tvMode = uiModeManager.Call<int>("getCurrentModeType");
 
-			AndroidJavaClass configurationClass = new AndroidJavaClass("android.content.res.Configuration");
-			int uiModeTypeTelevision = configurationClass.GetStatic<int>("UI_MODE_TYPE_TELEVISION");
+				AndroidJavaClass configurationClass = new AndroidJavaClass("android.content.res.Configuration");
+				int uiModeTypeTelevision = configurationClass.GetStatic<int>("UI_MODE_TYPE_TELEVISION");
 
-			s_isAndroidTV = uiModeTypeTelevision == tvMode;
+				s_isAndroidTV = uiModeTypeTelevision == tvMode;
+			}
 
 			// Uses only the joystick names seen on the first call; controllers connected later do
 			// not change the result.
@@ -75,10 +78,12 @@ public class UnityDefines
 				}
 			}
 
-			// Set regardless of what was detected above; IsTouch can still be false when a
-			// joystick is present.
-			s_isTouch = true;
-			s_isAndroid = true;
+			// Touch is set on Android and iOS, whatever was detected above; IsTouch can still be
+			// false when a joystick is present. Every other platform counts as a PC.
+			s_isAndroid = Application.platform == RuntimePlatform.Android;
+			s_isiOS = Application.platform == RuntimePlatform.IPhonePlayer;
+			s_isPC = !s_isAndroid && !s_isiOS;
+			s_isTouch = s_isAndroid || s_isiOS;
 
 			s_cached = true;
 		}

@@ -142,6 +142,17 @@ public class InputTests : GameTest
 	}
 
 	[Fact]
+	public void OnAPcTheMouseFiresAndTouchIsOff()
+	{
+		EngineHost.SetPlatform(RuntimePlatform.WindowsPlayer);
+		InputManager input = Game.InputManager;
+		EngineHost.SetButton("Mouse Fire", true);
+		EngineHost.Step();
+		Assert.True(input.FirePressed && UnityDefines.IsPC);
+		Assert.False(UnityDefines.IsAndroid || UnityDefines.IsTouch);
+	}
+
+	[Fact]
 	public void StockGraphicsDropTheTegraExtras()
 	{
 		FastBloom bloom = Make<FastBloom>("Camera");

@@ -9,7 +9,7 @@ public class ProfileTests : WorldTest
 		PlayerProfile.SetValue("Level", 3);
 		PlayerProfile.SetValue("Beaten", true);
 		PlayerProfile.SetValue("Time", 12.5f);
-		PlayerProfile.SetValue("Name", "Zak");
+		PlayerProfile.SetValue("Name", "Zak~2^");
 		PlayerProfile.SwitchProfile("Player2");
 		PlayerProfile.SetValue("Level", 7);
 		PlayerProfile.Save();
@@ -19,7 +19,7 @@ public class ProfileTests : WorldTest
 		Assert.Equal(3, (int)PlayerProfile.GetValue("Level", 0));
 		Assert.True((bool)PlayerProfile.GetValue("Beaten", false));
 		Assert.Equal(12.5f, (float)PlayerProfile.GetValue("Time", 0f));
-		Assert.Equal("Zak", (string)PlayerProfile.GetValue("Name", ""));
+		Assert.Equal("Zak~2^", (string)PlayerProfile.GetValue("Name", ""));
 		PlayerProfile.SwitchProfile("Player2");
 		Assert.Equal(7, (int)PlayerProfile.GetValue("Level", 0));
 	}
@@ -82,6 +82,9 @@ public class PlayerInfoTests : GameTest
 		PlayerProfile.SwitchProfile("Player1");
 		PlayerProfile.SetValue("CharInfo/SwatterType", 1);
 		PlayerProfile.SwitchProfile("Player0");
+		PlayerInfo upgraded = new PlayerInfo();
+		upgraded.ZapperLevel = 1;
+		Assert.Equal(1, upgraded.ZapperLevel);
 		Load(GamePrefabs.GardenLevel);
 		PlayerInfo info = Game.PlayerInfo;
 
@@ -93,8 +96,10 @@ public class PlayerInfoTests : GameTest
 
 		Load(GamePrefabs.HubLevel);
 		Assert.False(Game.GetCurrentCharacterInfo().HasZapper);
-		Game.GetCurrentCharacterInfo().HasZapper = false;
+		Game.GetCurrentCharacterInfo().HasZapper = true;
 		Assert.True(Game.GetCurrentCharacterInfo().HasZapper);
+		Game.GetCurrentCharacterInfo().HasZapper = false;
+		Assert.False(Game.GetCurrentCharacterInfo().HasZapper);
 		Load(GamePrefabs.MainMenuLevel);
 		Assert.False(Game.GetCurrentCharacterInfo().HasZapper);
 

@@ -101,6 +101,12 @@ public class UiTests : GameTest
 		Assert.True(hud.m_shipHUDObjects[0].activeSelf && !hud.m_chaseHUDObjects[1].activeSelf);
 		hud.SetHUDState(HUDManager.HUDState.None);
 		Assert.False(hud.m_camera.activeSelf || hud.m_shipHUDObjects[0].activeSelf);
+
+		Game.CreatePlayer(Vector3.zero, GameManager.PlayerType.PLAYERTYPE_PLATFORMER, GameManager.PlayerCharacterType.Ara);
+		hud.SetHUDState(HUDManager.HUDState.Platformer);
+		Assert.True(hud.m_BiomassHUD.activeSelf);
+		hud.SetHUDState(HUDManager.HUDState.Chase);
+		Assert.False(hud.m_BiomassHUD.activeSelf);
 	}
 
 	[Fact]

@@ -31,6 +31,13 @@ namespace UnityEngine
         }
     }
 
+    public enum RuntimePlatform
+    {
+        WindowsPlayer,
+        IPhonePlayer,
+        Android,
+    }
+
     public static class Application
     {
         internal static readonly List<SceneInfo> s_scenes = new List<SceneInfo>();
@@ -38,8 +45,10 @@ namespace UnityEngine
         internal static SceneInfo s_pendingLoad;
         internal static int s_loadedLevel;
         internal static string s_loadedLevelName = "";
+        internal static RuntimePlatform s_platform = RuntimePlatform.Android;
         static string s_cachePath;
 
+        public static RuntimePlatform platform { get { return s_platform; } }
         public static int loadedLevel { get { return s_loadedLevel; } }
         public static string loadedLevelName { get { return s_loadedLevelName; } }
 

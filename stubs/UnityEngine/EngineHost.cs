@@ -161,6 +161,8 @@ namespace UnityEngine
         public static void SetJoystickNames(params string[] names) { Input.s_joysticks = names; }
         public static void SetScreenSize(int width, int height) { Screen.s_width = width; Screen.s_height = height; }
         public static void SetQualityNames(params string[] names) { QualitySettings.s_names = names; }
+        /// <summary>The platform Application.platform reports (Android until set).</summary>
+        public static void SetPlatform(RuntimePlatform platform) { Application.s_platform = platform; }
 
         static void Hold(string control, bool held)
         {
@@ -213,6 +215,7 @@ namespace UnityEngine
             Application.s_pendingLoad = null;
             Application.s_loadedLevel = 0;
             Application.s_loadedLevelName = "";
+            Application.s_platform = RuntimePlatform.Android;
             Runtime.s_time = Runtime.s_fixedTime = Runtime.s_realTime = 0;
             Runtime.s_frameCount = 0;
             Time.timeScale = 1f;
