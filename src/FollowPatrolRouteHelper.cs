@@ -89,7 +89,8 @@ public class FollowPatrolRouteHelper
 				}
 			}
 			
-			m_previousPatrolPointIndex = m_nextPatrolPointIndex - 1;
+			// After a ping pong turn the walker comes back from the point beyond the next one.
+			m_previousPatrolPointIndex = m_forward ? m_nextPatrolPointIndex - 1 : m_nextPatrolPointIndex + 1;
 			if( m_previousPatrolPointIndex < 0 )
 			{
 				m_previousPatrolPointIndex = m_patrolRoute.patrolPoints.Count - 1;
@@ -99,12 +100,19 @@ public class FollowPatrolRouteHelper
 		{
 			if( --m_nextPatrolPointIndex < 0 )
 			{
-				m_forward = true;
-				// Going backwards past index 0 always turns forward again at index 1.
-				m_nextPatrolPointIndex = 1;
+				if( m_patrolRoute.pingPong )
+				{
+					m_forward = true;
+					// Ping pong going backwards past index 0 turns forward again at index 1.
+					m_nextPatrolPointIndex = 1;
+				}
+				else
+				{
+					m_nextPatrolPointIndex = m_patrolRoute.patrolPoints.Count - 1;
+				}
 			}
 			
-			m_previousPatrolPointIndex = m_nextPatrolPointIndex + 1;
+			m_previousPatrolPointIndex = m_forward ? m_nextPatrolPointIndex - 1 : m_nextPatrolPointIndex + 1;
 			if( m_previousPatrolPointIndex >= m_patrolRoute.patrolPoints.Count )
 			{
 				m_previousPatrolPointIndex = 0;

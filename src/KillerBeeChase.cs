@@ -103,22 +103,22 @@ public class KillerBeeChase : MonoBehaviour {
 		if(rightDist > maxOffset.x)
 		{
 			m_currentTrackVelocity.x = 0.0f;
-			trackVec.x -= rightDist - maxOffset.x;
+			trackVec -= m_trackRightVec * (rightDist - maxOffset.x);
 		}
 		else if(rightDist < -maxOffset.x)
 		{
 			m_currentTrackVelocity.x = 0.0f;
-			trackVec.x -= rightDist + maxOffset.x;
+			trackVec -= m_trackRightVec * (rightDist + maxOffset.x);
 		}
 		if(upDist > maxOffset.y)
 		{
 			m_currentTrackVelocity.y = 0.0f;
-			trackVec.y -= upDist - maxOffset.y;
+			trackVec -= m_trackUpVec * (upDist - maxOffset.y);
 		}
 		else if(upDist < -maxOffset.y)
 		{
 			m_currentTrackVelocity.y = 0.0f;
-			trackVec.y -= upDist + maxOffset.y;
+			trackVec -= m_trackUpVec * (upDist + maxOffset.y);
 		}
 		
 		
@@ -130,7 +130,8 @@ public class KillerBeeChase : MonoBehaviour {
 		Quaternion rot = rollRot * transform.rotation;
 		
 		transform.rotation = rot;
-		m_rigidbody.MovePosition(m_rigidbody.position + (transform.forward * m_speed + trackVec*trackSpeed) * Time.fixedDeltaTime);
+		// trackVec is already this step's offset, scaled by the track speed and the timestep above.
+		m_rigidbody.MovePosition(m_rigidbody.position + transform.forward * m_speed * Time.fixedDeltaTime + trackVec);
 		
 		
 		
@@ -140,8 +141,10 @@ public class KillerBeeChase : MonoBehaviour {
 		if(frontDistance < m_distanceToAttack)
 		{
 			// Destroy takes effect at the end of the frame, so gameObject is still valid as
-			// attackingObject below.
+			// attackingObject below; switched off, the bee stings no more in this frame's later
+			// physics steps.
 			Destroy(gameObject);
+			enabled = false;
 			
 			// SendMessage logs an error if nothing on m_objectToDamage handles TakeDamage.
 			m_objectToDamage.SendMessage("TakeDamage", new DamageInfo() { attackingObject = gameObject, damageAmount = 1, damageType = DamageInfo.DamageType.None });

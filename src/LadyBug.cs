@@ -438,7 +438,7 @@ public class LadyBug : MonoBehaviour
 
     /// <summary>
     /// Forward ray callback from the motor: hitting the player mid-charge tries to kill, otherwise
-    /// it starts a charge.
+    /// it starts a charge unless one is already under way.
     /// </summary>
     private void WallDetected(RaycastHit hit)
     {
@@ -448,7 +448,7 @@ public class LadyBug : MonoBehaviour
         {
             AttemptKillPlayer(hit.collider.gameObject);
         }
-        else if (hit.collider.tag == "Player")
+        else if (hit.collider.tag == "Player" && m_state != State.Charge)
         {
                 BeginCharge(hit.collider.gameObject);
         }

@@ -26,9 +26,9 @@ public class Leech : MonoBehaviour
     public float m_fallRange;
 
     /// <summary>
-    /// Starts false and nothing shown sets it true, so the drop only happens if set from outside.
+    /// Starts true: the leech drops once, the first time the player is under it within the fall range.
     /// </summary>
-    private bool m_canFall = false;
+    private bool m_canFall = true;
     private bool m_dead = false;
     private bool m_playerOnBack = false;
     /// <summary>
@@ -66,7 +66,7 @@ public class Leech : MonoBehaviour
         // leech is falling - handled outside the state machine...
         if (m_canFall && playerPosition.y < position.y - 1.0f && playerPosition.x > position.x - m_fallRange && playerPosition.x < position.x + m_fallRange)
         {
-            // Flipping about x turns the leech upside down for the drop.
+            // Flipping about x turns the hanging leech right way up, so it lets go and drops.
             transform.Rotate(180.0f, 0.0f, 0.0f);
             // The drop is one-shot; m_canFall is cleared before the animator is told.
             m_canFall = false;

@@ -12,7 +12,7 @@ public class PillBugCurledUp : MonoBehaviour
     public float m_rotationSpeed = 40;
     /// <summary>
     /// Seconds spent turned toward the player before rolling; reset each time the charge sensor
-    /// fires.
+    /// fires during the wait.
     /// </summary>
     public float m_rotateInPlaceSeconds = 0.5f;
     
@@ -243,10 +243,10 @@ public class PillBugCurledUp : MonoBehaviour
     /// <param name="sensor">sensor that called to notify it was tripped, such as name, lastdetected...</param>
     void ObjectDetected(ObjectSensor sensor)
     {
-        if (sensor.sensorName == "Charge Sensor")
+        if (sensor.sensorName == "Charge Sensor" && m_state == State.Wait)
         {
-            // Each time the sensor fires the wait timer restarts, so the roll starts only after
-            // the player has been in the sensor for the full wait time.
+            // Each time the sensor fires while waiting, the wait timer restarts, so the roll starts
+            // only after the player has been in the sensor for the full wait time.
             m_timer = m_rotateInPlaceSeconds;
             DeterminePlayerDirection();
         }

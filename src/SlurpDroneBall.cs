@@ -36,7 +36,7 @@ public class SlurpDroneBall : FlyingMotor
         // returns to Chase.
         if (IsStunned())
         {
-            m_timer -= Time.fixedDeltaTime;
+            m_timer -= Time.deltaTime;
 
             if (m_timer <= 0.0f)
             {

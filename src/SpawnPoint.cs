@@ -19,6 +19,11 @@ public class SpawnPoint : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
 	{
+		if(!m_enableSpawnTimer)
+		{
+			return;
+		}
+
 		m_timer -= Time.deltaTime;
 		if(m_timer <= 0.0f)
 		{

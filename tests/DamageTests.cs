@@ -148,6 +148,7 @@ public class DamageTests : GameTest
 			spawner.gameObject.AddComponent<CreateWeakSpawnObject>();
 			spawner.m_prefabsToSpawn = new[] { bug };
 			spawner.m_minSpawnTime = spawner.m_maxSpawnTime = 10.0f;
+			spawner.m_enableSpawnTimer = true;
 		});
 		EngineHost.Run(10.05f);
 		Health spawned = GameObject.Find("Bug(Clone)").GetComponent<Health>();

@@ -81,6 +81,14 @@ public class FlyingEnemyTests : GameTest
 		}
 		Assert.True(weave > 0.01f);
 		Assert.True(bee.GetComponent<Animator>().GetBool("Attack"));
+
+		// The target jumps 6 up: in one step the bee comes back to 2 (its near offset) under it.
+		player.transform.position += new Vector3(0, 6, 0);
+		float top = player.transform.position.y;
+		EngineHost.Step();
+		Assert.InRange(top - bee.transform.position.y, 1.5f, 2.0f);
+		// A slow frame runs 15 physics steps: the bee stings in one of them and only once.
+		EngineHost.FrameTime = 0.3f;
 		EngineHost.Run(1);
 		Assert.True(bee == null);
 		Assert.Equal(1, player.HealthValue);

@@ -212,6 +212,9 @@ public class GroundEnemyTests : GameTest
 			nest.m_prefabsToSpawn = new[] { ant };
 			nest.m_minSpawnTime = nest.m_maxSpawnTime = 1.0f;
 		});
+		EngineHost.Run(2.0f);
+		Assert.Null(GameObject.Find("Ant(Clone)"));
+		GameObject.Find("Nest").GetComponent<SpawnPoint>().m_enableSpawnTimer = true;
 		EngineHost.Step(48);
 		Assert.Null(GameObject.Find("Ant(Clone)"));
 		EngineHost.Step(4);
@@ -323,9 +326,9 @@ public class GroundEnemyTests : GameTest
 	}
 
 	[Fact]
-	public void LeechHangsOnUnderItsLedgeAndLandsWhenItFalls()
+	public void LeechHangsOnUnderItsLedgeUntilThePlayerIsUnderItThenDropsAndLands()
 	{
-		Health player = Player(new Vector3(41.5f, 1, 0), 1);
+		Health player = Player(new Vector3(37.5f, 1, 0), 1);
 		GamePrefabs.Box("Ledge", new Vector3(40, 6, 0), new Vector3(4, 2, 4)).gameObject.layer = LayerMask.NameToLayer("Terrain");
 		Leech hanging = GamePrefabs.PlaceLeech(new Vector3(40, 5, 0));
 		hanging.transform.Rotate(180, 0, 0);
@@ -333,12 +336,19 @@ public class GroundEnemyTests : GameTest
 		Animator fallingAnimator = falling.GetComponent<Animator>();
 		fallingAnimator.SetBool("Drop", true);
 
-		// Nothing in the game lets a leech drop (m_canFall stays false), so it holds on.
 		EngineHost.Run(1.0f);
 		Assert.Equal(5.0f, hanging.transform.position.y);
 		Assert.False(hanging.GetComponent<Animator>().GetBool("Drop"));
 		Assert.Equal(0.0f, falling.transform.position.y);
 		Assert.False(fallingAnimator.GetBool("Drop"));
+
+		player.transform.position = new Vector3(41.5f, 1, 0);
+		EngineHost.Step();
+		Assert.True(hanging.GetComponent<Animator>().GetBool("Drop"));
+		EngineHost.Run(1.0f);
+		Assert.Equal(0.0f, hanging.transform.position.y);
+		Assert.True(hanging.transform.up.y > 0.99f);
+		Assert.False(hanging.GetComponent<Animator>().GetBool("Drop"));
 	}
 
 	[Fact]

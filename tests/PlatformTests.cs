@@ -164,11 +164,16 @@ public class PlatformTests : GameTest
 		loop.Reverse();
 		Assert.Equal(0, loop.NextPatrolPointIndex);
 		Assert.Same(route.patrolPoints[1], loop.PreviousPatrolPoint);
+		Assert.Equal(new[] { 3, 2, 1, 0, 3 }, Walk(loop, 5));
+		Assert.Same(route.patrolPoints[0], loop.PreviousPatrolPoint);
 
 		route.pingPong = true;
 		FollowPatrolRouteHelper pingPong = new FollowPatrolRouteHelper(route);
 		pingPong.MoveToClosestPatrolPoint(Vector3.zero);
-		Assert.Equal(new[] { 1, 2, 3, 2, 1, 0, 1 }, Walk(pingPong, 7));
+		Assert.Equal(new[] { 1, 2, 3, 2 }, Walk(pingPong, 4));
+		Assert.Same(route.patrolPoints[3], pingPong.PreviousPatrolPoint);
+		Assert.Equal(new[] { 1, 0, 1 }, Walk(pingPong, 3));
+		Assert.Same(route.patrolPoints[0], pingPong.PreviousPatrolPoint);
 	}
 
 	[Fact]
