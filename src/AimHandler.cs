@@ -65,9 +65,9 @@ public class AimHandler : MonoBehaviour
 			m_crosshairPos.y = Screen.height;
 		}
 		
-		// Camera.current can be null outside rendering, and then the world position keeps its last
-		// value.
-		if( Camera.current == null )
+		// Camera.current is unset outside rendering, so the main camera places the crosshair;
+		// without one the world position keeps its last value.
+		if( Camera.main == null )
 		{
 			return;
 		}
@@ -75,7 +75,7 @@ public class AimHandler : MonoBehaviour
 		// The crosshair is kept in GUI coordinates with the origin at the top left, so y is
 		// flipped. The depth of minus the camera z puts the point on the z = 0 plane for a camera
 		// facing +z.
-		m_crossHairWorldPos = Camera.current.ScreenToWorldPoint( new Vector3( m_crosshairPos.x, Screen.height - m_crosshairPos.y, -Camera.current.transform.position.z) );
+		m_crossHairWorldPos = Camera.main.ScreenToWorldPoint( new Vector3( m_crosshairPos.x, Screen.height - m_crosshairPos.y, -Camera.main.transform.position.z) );
 		m_aimObject.transform.position = m_crossHairWorldPos;
 	}
 	
@@ -89,8 +89,10 @@ public class AimHandler : MonoBehaviour
 			return;
 		}
 		
-		// Vector3.Angle gives 0 to 180 degrees with no sign.
-		float zRotation = Vector3.Angle( Vector3.right, m_crossHairWorldPos - m_rightArm.transform.position );
+		// Vector3.Angle gives 0 to 180 degrees with no sign, so an aim below the arm takes it
+		// negative.
+		Vector3 aimDirection = m_crossHairWorldPos - m_rightArm.transform.position;
+		float zRotation = Vector3.Angle( Vector3.right, aimDirection ) * Mathf.Sign( aimDirection.y );
 		
 		// Resetting first makes the rotation absolute rather than added to the previous frame.
 		m_rightArm.transform.rotation = Quaternion.identity;

@@ -175,9 +175,9 @@ public class InputManager : MonoBehaviour
 			m_swatPressed |= Input.GetButtonDown ("Mouse Swat");
 		}
 
-		// Only the upper bound is clamped; negative values can still go below -1.
-		m_horizontal = Mathf.Min (1.0f, m_horizontal);
-		m_vertical = Mathf.Min (1.0f, m_vertical);
+		// Both bounds are clamped, so no direction passes full deflection.
+		m_horizontal = Mathf.Clamp (m_horizontal, -1.0f, 1.0f);
+		m_vertical = Mathf.Clamp (m_vertical, -1.0f, 1.0f);
 
 		// Plain assignment, not |=, so pause is rebuilt from keys first and pad buttons are OR-ed
 		// in after.
@@ -194,7 +194,7 @@ public class InputManager : MonoBehaviour
 		// Buttons common to all inputs
 		m_firePressed				|= Input.GetButton ("Fire");
 		m_jumpPressed				|= Input.GetButton ("Jump");
-		m_swatPressed				|= Input.GetButton ("Swat");
+		m_swatPressed				|= Input.GetButtonDown ("Swat");
 		
 		if (UnityDefines.HasJoystick)
 		{

@@ -186,17 +186,17 @@ public class MathsHelper
 
             // Angle between projection of vector onto the horizontal plane and north
             pitchYaw.y = Mathf.Atan2(vector.x, vector.z);
-
-            // Pitch in [-pi/2,pi/2]
-            if (Mathf.Abs(vector.y) > Single.Epsilon || Mathf.Abs(horizontalAngle) > Single.Epsilon)
-            {
-                // Angle between vector and horizontal plane
-                pitchYaw.x = Mathf.Atan2(vector.y, horizontalAngle);
-            }
         }
 
-        // A direction with x and z both near zero, straight up or down, returns the zero vector
-        // with pitch unset.
+        // Pitch in [-pi/2,pi/2]
+        if (Mathf.Abs(vector.y) > Single.Epsilon || Mathf.Abs(horizontalAngle) > Single.Epsilon)
+        {
+            // Angle between vector and horizontal plane
+            pitchYaw.x = Mathf.Atan2(vector.y, horizontalAngle);
+        }
+
+        // A direction with x and z both near zero, straight up or down, keeps yaw 0 and gets a
+        // pitch of plus or minus pi/2.
         return pitchYaw;
     }
 

@@ -162,13 +162,13 @@ public class PlayerFlyChaseController : MonoBehaviour
         m_desiredSteer.y = aim_vert;
         
         // Current steer moves toward desired by at most m_steerAcceleration * fixedDeltaTime per
-        // step: 0.01 * 0.02 = 0.0002. Once it reaches the target, the zero delta normalizes to
-        // zero and nothing changes.
+        // step: 0.01 * 0.02 = 0.0002. The last, shorter step adds the remaining delta itself, so
+        // the steer lands exactly on the target and a released stick clears Steering.
         Vector2 steerDelta = m_desiredSteer - m_currentSteer;
         
         float steerChange = m_steerAcceleration * Time.fixedDeltaTime;
         float steerMag = Mathf.Min(steerDelta.magnitude, steerChange);
-        Vector2 increment = steerDelta.normalized * steerMag;
+        Vector2 increment = (steerMag < steerChange) ? steerDelta : steerDelta.normalized * steerMag;
         
         m_currentSteer += increment;
         
@@ -249,16 +249,17 @@ public class PlayerFlyChaseController : MonoBehaviour
 
         // handle banking
         float roll = (m_controlEnabled) ? -aim_horz / steerMod * m_maxSteeringRoll : m_bankingAngle;
-        float pitch = aim_vert * -pitchRotationAmount / steerMod * m_maxSteeringPitch;
+        float pitch = -aim_vert / vertSteerMod * m_maxSteeringPitch;
         float yaw = 0.0f;
         Quaternion move = Quaternion.Euler(pitch, yaw, roll);
 
         // lerp to prevent sudden rotational shake
         m_movementRotation = Quaternion.Lerp(m_movementRotation, move, 0.05f);
         
-        // Rebuilt each step from the body's rotation, so the eased tilt is applied once rather
+        // Rebuilt each step from the level heading Awake gives the body, not from the body's
+        // rotation, which already holds last step's tilt, so the eased tilt is applied once rather
         // than accumulating.
-        Quaternion targetRot = m_myBody.rotation;
+        Quaternion targetRot = Quaternion.identity;
         targetRot *= m_movementRotation;
         m_myTransform.rotation = targetRot;
 

@@ -62,9 +62,9 @@ public class TetheredObjectController : MonoBehaviour
         // Blend back to the 0,0 offset for the camera
         if (!m_returnToNoOffset.IsExpired())
         {
-			// The factor is not scaled by time and Lerp clamps it to 1, so a rate of 2 snaps the
-			// offset to zero on the first frame.
-			m_trackOffset = Vector3.Lerp(m_trackOffset, Vector3.zero, m_blendBackRate);
+			// The factor is scaled by frame time, so the offset eases toward zero over the blend
+			// time: a rate of 2 leaves about a seventh of it after one second.
+			m_trackOffset = Vector3.Lerp(m_trackOffset, Vector3.zero, m_blendBackRate * Time.deltaTime);
         }
     }
 

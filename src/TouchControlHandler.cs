@@ -113,9 +113,9 @@ public class TouchControlHandler : MonoBehaviour
             m_overlay.UpdateMotionGUI(m_startMoveTouch, m_endMoveTouch, m_normalizedTouchCoords);
         }
 
-        // calc the non normalized version
+        // calc the non normalized version, zero once no finger holds the movement
         
-            Vector2 fixedOffset = m_endMoveTouch - m_startMoveTouch;
+            Vector2 fixedOffset = (m_touchIdForMovement != TOUCH_NOT_FOUND) ? m_endMoveTouch - m_startMoveTouch : Vector2.zero;
         
         // These are raw pixel offsets, neither dead-zoned nor clamped; the scaled form is
         // NormalizedTouchOffset.
@@ -266,8 +266,10 @@ public class TouchControlHandler : MonoBehaviour
 					}
 					break;
 	
-				// remove and clear last control point
+				// remove and clear last control point, whether the touch ended or the system
+				// cancelled it
 				case TouchPhase.Ended:
+				case TouchPhase.Canceled:
 					switch (touchActionType)
 					{
 						case TouchActionType.Move:

@@ -152,7 +152,9 @@ public class ZapperMk3Gun : MonoBehaviour
         if (m_colliderToHit != null)
         {
             // Track enemy with zapper gun?
-            Vector3 colliderCentre = m_colliderToHit.rigidbody != null ? m_colliderToHit.rigidbody.centerOfMass : Vector3.zero;
+            // The centre of mass is local to the body, so it is turned by the body's rotation
+            // before it is added to the world position.
+            Vector3 colliderCentre = m_colliderToHit.rigidbody != null ? m_colliderToHit.rigidbody.rotation * m_colliderToHit.rigidbody.centerOfMass : Vector3.zero;
             zapNormal = colliderCentre + (m_colliderToHit.transform.position);
             canZap = m_gunFiring;
         }

@@ -225,11 +225,25 @@ public class ChaseTests : GameTest
 		EngineHost.Run(1);
 		Assert.Equal(0, animator.GetFloat("Horizontal"), 4);
 		Assert.Equal(0, animator.GetFloat("Vertical"), 4);
+		Assert.False(animator.GetBool("Steering"));
 
 		TetheredObjectController tether = m_flyer.GetComponent<TetheredObjectController>();
 		tether.SetOffset(new Vector2(-60, 7));
 		tether.Move(new Vector3(0, 20, 0));
 		Assert.Equal(new Vector2(-45, 15), tether.TrackOffset);
+	}
+
+	[Fact]
+	public void HeldSteeringTiltsTheFlyerToItsMaximumRollAndPitchOnly()
+	{
+		Chase();
+		EngineHost.SetAxis("Horizontal", 1);
+		EngineHost.Run(3);
+		Near(Quaternion.Euler(0, 0, -20) * Vector3.up, m_flyer.transform.up, 1e-3f);
+		EngineHost.SetAxis("Horizontal", 0);
+		EngineHost.SetAxis("Vertical", 1);
+		EngineHost.Run(3);
+		Near(Quaternion.Euler(-20, 0, 0) * Vector3.forward, m_flyer.transform.forward, 1e-3f);
 	}
 
 	[Fact]

@@ -103,6 +103,26 @@ public class InputTests : GameTest
 	}
 
 	[Fact]
+	public void CancelledAndReleasedFingersFreeTheirActionAndDrag()
+	{
+		LevelOverlay overlay;
+		InputManager input = TouchInput(out overlay);
+		EngineHost.SetTouches(Finger(1, 1180, 80, TouchPhase.Began), Finger(2, 200, 300, TouchPhase.Began));
+		EngineHost.Step();
+		EngineHost.SetTouches(Finger(1, 1180, 80, TouchPhase.Canceled), Finger(2, 240, 300, TouchPhase.Moved));
+		EngineHost.Step();
+		EngineHost.SetTouches(Finger(3, 1180, 80, TouchPhase.Began), Finger(2, 240, 300, TouchPhase.Ended));
+		EngineHost.Step();
+		Assert.True(input.JumpPressed);
+
+		bool jump = false, swat = false, fire = false, skip = false;
+		float vertical = 1, horizontal = 1;
+		EngineHost.SetTouches(Finger(3, 1180, 80, TouchPhase.Stationary));
+		input.TouchController.ProcessTouchEvents(ref jump, ref swat, ref fire, ref skip, ref vertical, ref horizontal);
+		Assert.Equal(Vector2.zero, new Vector2(horizontal, vertical));
+	}
+
+	[Fact]
 	public void ALevelWithWindowsTouchLoads()
 	{
 		Level("Windows Touch", 23, () => new GameObject("Multitouch").AddComponent<WindowsMultitouch>());

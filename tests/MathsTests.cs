@@ -39,7 +39,7 @@ public class MathsTests : WorldTest
 	{
 		Near(new Vector3(0, Pi / 4, 0), MathsHelper.VectorToPitchYaw(new Vector3(1, 0, 1)));
 		Near(new Vector3(Pi / 4, 0, 0), MathsHelper.VectorToPitchYaw(new Vector3(0, 1, 1)));
-		Near(Vector3.zero, MathsHelper.VectorToPitchYaw(Vector3.up));
+		Near(new Vector3(Pi / 2, 0, 0), MathsHelper.VectorToPitchYaw(Vector3.up));
 		Assert.Equal(45f, MathsHelper.ConvertToAngle(0.5f, 0f), 3);
 		Assert.Equal(180f, MathsHelper.ConvertToAngle(0f, 1f), 3);
 		Near(new Vector3(-45, -90, 0), MathsHelper.ConvertAccelerometerToPitchYaw(new Vector3(0.5f, 1f, 0f)));

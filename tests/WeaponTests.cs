@@ -90,8 +90,11 @@ public class WeaponTests : GameTest
 	public void CrosshairFollowsTheAimStickWithinTheScreen()
 	{
 		Camera view = Make<Camera>("Camera");
+		view.tag = "MainCamera";
 		view.transform.position = new Vector3(0, 0, -10);
 		AimHandler aim = Make<AimHandler>("Zak");
+		aim.m_rightArm = new GameObject("Arm");
+		aim.m_rightArm.transform.position = new Vector3(0, 10, 0);
 		EngineHost.Step();
 		aim.SendMessage("OnFire");
 		EngineHost.SetAxis("Aim Horizontal", 1.0f);
@@ -101,6 +104,7 @@ public class WeaponTests : GameTest
 		Transform target = GameObject.Find("Aim Location").transform;
 		Vector3 corner = view.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, 10));
 		Assert.Equal(corner, target.position);
+		Near((corner - aim.m_rightArm.transform.position).normalized, aim.m_rightArm.transform.right);
 		aim.SendMessage("OnMelee");
 		EngineHost.SetAxis("Aim Horizontal", -1.0f);
 		EngineHost.Run(1.0f);
