@@ -88,14 +88,13 @@ namespace UnityEngine
         public Texture texture { get; set; }
     }
 
-    /// <summary>The screen-space camera; current is set only while a camera renders, which the stand-in never does, so it is null.</summary>
+    /// <summary>The screen-space camera; main is the first enabled one tagged "MainCamera".</summary>
     public class Camera : Behaviour
     {
         float m_fieldOfView = 60f;
 
         public float fieldOfView { get { return m_fieldOfView; } set { m_fieldOfView = value; } }
 
-        public static Camera current { get { return null; } }
         public static Camera main { get { return Array.Find(FindObjectsOfType<Camera>(), c => c.enabled && c.tag == "MainCamera"); } }
 
         /// <summary>Perspective unprojection: screen x, y in pixels, z the distance in front of the camera.</summary>
