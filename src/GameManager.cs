@@ -759,9 +759,7 @@ public class GameManager : MonoBehaviour
 
 		// The average is the mean of per-frame FPS samples, not frames divided by time. Two frames
 		// of 0.02s and 0.05s give samples of 50 and 20, so the average is 35, not 2 / 0.07 ≈ 28.6.
-		float average = m_fpsBuffer.bufferTotal / m_fpsBuffer.buffer.Count;
-
-		m_fpsBuffer.average = average;
+		m_fpsBuffer.average = m_fpsBuffer.bufferTotal / m_fpsBuffer.buffer.Count;
 
 		// Don't bother dropping if we have less power
 		if (canCheckFPS && m_fpsBuffer.average < m_minFPSToDrop)
@@ -1190,9 +1188,9 @@ public class GameManager : MonoBehaviour
 			{
 				if (stat.m_numGoldenLarvae > 0)
 				{
-					int gol = (int)PlayerProfile.GetValue(stat.m_name + "/NumLarvae", 0);
+					int levelNumLarvaeGot = (int)PlayerProfile.GetValue(stat.m_name + "/NumLarvae", 0);
 
-					currentNumLarvaeGot += gol;
+					currentNumLarvaeGot += levelNumLarvaeGot;
 					totalNumLarvaeToGet += stat.m_numGoldenLarvae;
 				}
 			}
@@ -1435,7 +1433,7 @@ public class GameManager : MonoBehaviour
 
 	public void CreatePlayer(Vector3 position, PlayerType type, PlayerCharacterType characterType)
 	{
-		Object newPlayerInstance = null;
+		Object playerPrefab = null;
 		Quaternion rotation = Quaternion.identity;
 
 		m_currentPlayerType = type;
@@ -1450,8 +1448,8 @@ public class GameManager : MonoBehaviour
 			case PlayerType.PLAYERTYPE_PLATFORMER:
 				switch(characterType)
 				{
-					case PlayerCharacterType.Ara: newPlayerInstance = Instance.m_platformerPlayerPrefabAra.gameObject; break;
-					case PlayerCharacterType.Zak: newPlayerInstance = Instance.m_platformerPlayerPrefabZak.gameObject; break;
+					case PlayerCharacterType.Ara: playerPrefab = Instance.m_platformerPlayerPrefabAra.gameObject; break;
+					case PlayerCharacterType.Zak: playerPrefab = Instance.m_platformerPlayerPrefabZak.gameObject; break;
 				}
                 
 				Instance.HUDManager.SetHUDState(HUDManager.HUDState.Platformer);
@@ -1459,7 +1457,7 @@ public class GameManager : MonoBehaviour
 				break;
 
 			case PlayerType.PLAYERTYPE_FLYING:
-                newPlayerInstance = Instance.m_flyChasePlayerPrefab.gameObject;
+                playerPrefab = Instance.m_flyChasePlayerPrefab.gameObject;
 				// The flying player is spawned rotated 90 degrees about X.
 				rotation = Quaternion.Euler(new Vector3(90.0f, 0.0f, 0.0f));
 				Instance.HUDManager.SetHUDState(HUDManager.HUDState.Chase);
@@ -1471,10 +1469,9 @@ public class GameManager : MonoBehaviour
 				break;
 		}
 
-		if (newPlayerInstance != null)
+		if (playerPrefab != null)
 		{
-			Object playerObjectInstance = Instantiate(newPlayerInstance, position, rotation);
-			m_playerInstance = (GameObject) playerObjectInstance;
+			m_playerInstance = (GameObject) Instantiate(playerPrefab, position, rotation);
 
 			// Pausing is enabled only once a player exists. OnLevelWasLoaded turns it off when
 			// there is none.
@@ -1482,17 +1479,17 @@ public class GameManager : MonoBehaviour
 		}
 
 		//Store furthest stage
-		int levelInfo = Application.loadedLevel;
+		int levelIndex = Application.loadedLevel;
 		int furthestLevel = (int)PlayerProfile.GetValue("Furthest Level", 11);
-		if (levelInfo > furthestLevel)
+		if (levelIndex > furthestLevel)
 		{
-			PlayerProfile.SetValue("Furthest Level", levelInfo);
+			PlayerProfile.SetValue("Furthest Level", levelIndex);
 			PlayerProfile.Save();
 		}
 		m_gameState = GameState.Play;
 		// Statistics are refreshed by the loaded build index, replacing any value set by
 		// BeginLoadLevel.
-		m_levelStats = GameLevelInfo.Instance.GetLevelStatisticsByLevelIndex(levelInfo);
+		m_levelStats = GameLevelInfo.Instance.GetLevelStatisticsByLevelIndex(levelIndex);
 
 		Analytics.PlayLevelEvent(Instance.LevelStatistics.m_name, m_restart);
 		// Only the first CreatePlayer after OnLevelEnd reports as a fresh play. Later spawns in
@@ -1517,11 +1514,11 @@ public class GameManager : MonoBehaviour
 		{
 			// FindGameObjectsWithTag returns only active objects. A tagged object that is already
 			// inactive here is never managed.
-			GameObject[] res = GameObject.FindGameObjectsWithTag(tag);
+			GameObject[] taggedObjects = GameObject.FindGameObjectsWithTag(tag);
 
-			gameObjects.AddRange(res);
+			gameObjects.AddRange(taggedObjects);
 
-			foreach (GameObject obj in res)
+			foreach (GameObject obj in taggedObjects)
 			{
 				// Every managed object starts disabled. RunObjectManager re-enables the ones near
 				// the player once the game state is Play or Guze.
