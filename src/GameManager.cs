@@ -831,7 +831,7 @@ public class GameManager : MonoBehaviour
 	}
 
 	bool m_displayCutsceneSkipButton = false;
-	bool m_skip = false;
+	bool m_skipPromptShown = false;
 	bool m_restart = false;
 	bool m_skippingCutscene = false;
 	void RunCutsceneState()
@@ -841,24 +841,24 @@ public class GameManager : MonoBehaviour
 		{
 			return;
 		}
-		//If touch has been released..
-		if (!m_skip)
+		//If the skip prompt isn't showing yet..
+		if (!m_skipPromptShown)
 		{
 			//wait for the player to skip
 			if (Instance.InputManager.SkipCutscene)
 			{
-				m_skip = true;
+				m_skipPromptShown = true;
 				Instance.HUDManager.DisplayCutsceneSkip(true);
 			}
 		}
-		//ok player released
+		//prompt is showing
 		else
 		{
 			// Skipping takes two steps. The first press shows the prompt, then a press with no
 			// active touches confirms it.
 			if (Instance.InputManager.SkipCutscene && Input.touchCount == 0)
 			{
-				m_skip = false;
+				m_skipPromptShown = false;
 				SkipCutscene();
 			}
 
@@ -868,7 +868,7 @@ public class GameManager : MonoBehaviour
 	public void SkipCutscene()
 	{
 		m_skippingCutscene = true;
-		m_skip = false;
+		m_skipPromptShown = false;
 		StartCoroutine(WaitForFadetoFinish());
 	}
 
@@ -1564,8 +1564,7 @@ public class GameManager : MonoBehaviour
 	{
 		if (m_allowPause)
 		{
-			// The focus flag is ignored. Losing the app pauses the game only when pausing is
-			// allowed.
+			// Losing the app pauses the game only when pausing is allowed.
 			Pause();
 		}
 
