@@ -39,8 +39,8 @@ public class UnityDefines
 	{
 		// Runs on every property read, outside the cache. Once set, s_hasJoystick never returns to
 		// false.
-		string[] x = Input.GetJoystickNames();
-		if(x.Length > 0) { s_hasJoystick = true;}
+		string[] joystickNames = Input.GetJoystickNames();
+		if(joystickNames.Length > 0) { s_hasJoystick = true;}
 
 		if(!s_cached)
 		{
@@ -59,19 +59,19 @@ public class UnityDefines
 				AndroidJavaClass context = new AndroidJavaClass("android.content.Context");			
 				AndroidJavaObject uiModeServiceObject = context.GetStatic<AndroidJavaObject>("UI_MODE_SERVICE");
 				AndroidJavaObject uiModeManager = activity.Call<AndroidJavaObject>("getSystemService", uiModeServiceObject);
-				int tvMode = uiModeManager.Call<int>("getCurrentModeType");
+				int currentModeType = uiModeManager.Call<int>("getCurrentModeType");
 
 				AndroidJavaClass configurationClass = new AndroidJavaClass("android.content.res.Configuration");
 				int uiModeTypeTelevision = configurationClass.GetStatic<int>("UI_MODE_TYPE_TELEVISION");
 
-				s_isAndroidTV = uiModeTypeTelevision == tvMode;
+				s_isAndroidTV = uiModeTypeTelevision == currentModeType;
 			}
 
 			// Uses only the joystick names seen on the first call; controllers connected later do
 			// not change the result.
-			foreach (string st in x) 
+			foreach (string joystickName in joystickNames) 
 			{
-				if (st.Contains ("NVIDIA Corporation NVIDIA Controller") || st.Contains("Broadcom Bluetooth HID"))
+				if (joystickName.Contains ("NVIDIA Corporation NVIDIA Controller") || joystickName.Contains("Broadcom Bluetooth HID"))
 				{
 					s_isShield = true;
 					break;
