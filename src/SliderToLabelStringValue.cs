@@ -36,21 +36,21 @@ public class SliderToLabelStringValue : SliderChangeHandler
         // Init slider with the current limit value
         float limit = (float)PlayerProfile.GetValue("FPSSettingLevel", 1.0f);
         UISlider slider = GetComponent<UISlider>();
-        int value = 0;
-        float val = Mathf.Abs(limit - m_stepValues[0]);
+        int nearestIndex = 0;
+        float nearestDistance = Mathf.Abs(limit - m_stepValues[0]);
         // Picks the step nearest the saved limit. On a tie the lower index wins.
         for (int i = 1; i < m_stepValues.Length; ++i)
         {
-            float currVal = Mathf.Abs(limit - m_stepValues[i]);
-            if (currVal < val)
+            float distance = Mathf.Abs(limit - m_stepValues[i]);
+            if (distance < nearestDistance)
             {
-                val = currVal;
-                value = i;
+                nearestDistance = distance;
+                nearestIndex = i;
             }
         }
         // Index × 0.5 places indices 0, 1, 2 at 0, 0.5, 1, matching the 0.25/0.75 thresholds in
         // OnValueChanged.
-        slider.sliderValue = value * 0.5f;
+        slider.sliderValue = nearestIndex * 0.5f;
         Debug.Log("Init slider, fps setting: " + limit.ToString("F2") + " slider: " + slider.sliderValue.ToString("F2"));
     }
 
