@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// This class has no members, so it only marks the object as a one way platform.
+/// Marks the object as a one way platform.
 /// </summary>
 [AddComponentMenu("Platforms/One Way Platform")]
 public class OneWayPlatform : MonoBehaviour

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Sets a uilabel reference to slider's output and sets label string equal to slider value.
+/// Shows the slider's position as Low, Medium or High and saves the matching step value as the FPS setting.
 /// </summary>
 public class SliderToLabelStringValue : SliderChangeHandler
 {

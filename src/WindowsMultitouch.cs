@@ -14,8 +14,7 @@ public class tTouchData
 }
 
 /// <summary>
-/// Every query returns a fixed value: no touches, nothing pressed, position zero, finger ID -1.
-/// Only MaxNumTouches reads a field.
+/// Reports no touches: nothing is pressed, every position is zero and every finger ID -1.
 /// </summary>
 [StructLayout(LayoutKind.Sequential, Pack = 1)]
 public class WindowsMultitouch : MonoBehaviour
