@@ -65,7 +65,7 @@ public class HUDManager : MonoBehaviour {
 	{
 		// Stores the fraction of health lost, not left: 30 of 100 health gives 0.7, so the bar
 		// fills as the boss weakens.
-		m_wantedHealthBarValue = 1f - ((float)currentHealth * 1f) / ((float)maxHealth * 1f);
+		m_wantedHealthBarValue = 1f - (float)currentHealth / maxHealth;
 	}
 
 	public void UpdateFlyDistance(int currentDistance)
