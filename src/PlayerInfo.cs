@@ -67,8 +67,8 @@ public class PlayerInfo
 
         // Values go to the current profile only; PlayerProfile.Save then writes every profile to
         // disk.
-        PlayerProfile.SetValue(nodeName + "/SwatterType", (int)m_swatterLevel);
-        PlayerProfile.SetValue(nodeName + "/ZapperType", (int)m_zapperLevel);
+        PlayerProfile.SetValue(nodeName + "/SwatterType", m_swatterLevel);
+        PlayerProfile.SetValue(nodeName + "/ZapperType", m_zapperLevel);
         
         PlayerProfile.Save();
     }
