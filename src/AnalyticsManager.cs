@@ -8,15 +8,15 @@ using UnityEngine;
 /// </summary>
 public class AnalyticsManager : MonoBehaviour
 {
-	public class LoggableData<Type>
+	public class LoggableData<TVal>
 	{
 		public string key;
-		public Type val;
+		public TVal val;
 		
-		public LoggableData(string kk, Type tt)
+		public LoggableData(string dataKey, TVal dataValue)
 		{
-			key = kk;
-			val = tt;
+			key = dataKey;
+			val = dataValue;
 		}
 	}
 	
@@ -113,25 +113,25 @@ public class AnalyticsManager : MonoBehaviour
 	{
 		if(!m_sessionStarted) return;
 		
-		Dictionary<string, string> d = new Dictionary<string, string>();
-		foreach(LoggableData<TVal> dat in data)
+		Dictionary<string, string> parameters = new Dictionary<string, string>();
+		foreach(LoggableData<TVal> entry in data)
 		{
 			// Dictionary.Add throws if two entries share a key, and ToString throws on a null
 			// value.
-			d.Add(dat.key, dat.val.ToString());
+			parameters.Add(entry.key, entry.val.ToString());
 		}
 		
-		FlurryAndroid.logEvent(name, d);
+		FlurryAndroid.logEvent(name, parameters);
 	}
 	
-	public void LogEventWithData<TVal>(string name, string fieldName, TVal v)
+	public void LogEventWithData<TVal>(string name, string fieldName, TVal value)
 	{
 		if(!m_sessionStarted) return;
 		
-		Dictionary<string, string> d = new Dictionary<string, string>();
-		d.Add(fieldName, v.ToString());
+		Dictionary<string, string> parameters = new Dictionary<string, string>();
+		parameters.Add(fieldName, value.ToString());
 		
-		FlurryAndroid.logEvent(name, d);
+		FlurryAndroid.logEvent(name, parameters);
 	}
 	
 	public void LogTimedEvent(string name)
