@@ -53,7 +53,7 @@ public class PillBugCurledUp : MonoBehaviour
     /// <summary>
     /// Fall speed built up while off the ground; reset to 0 when the ray finds terrain.
     /// </summary>
-    private float m_gravity = 0.0f;
+    private float m_fallSpeed = 0.0f;
 
     /// <summary>
     /// Pill bug: rolling audio is triggered here, to make sure each roll
@@ -159,11 +159,11 @@ public class PillBugCurledUp : MonoBehaviour
 
         // Make a raycast check below the current transform position to make sure the bug
         // is not floating in the air
-        m_gravity += Physics.gravity.y * Time.fixedDeltaTime;
+        m_fallSpeed += Physics.gravity.y * Time.fixedDeltaTime;
         RaycastHit hit;
 
         // the raycast length plus the fall distance ensures that the bug doesn't enter the ground while falling
-        float raycastLength = 2.0f + Mathf.Abs(m_gravity) * Time.fixedDeltaTime;
+        float raycastLength = 2.0f + Mathf.Abs(m_fallSpeed) * Time.fixedDeltaTime;
 
         // Cast from 1 unit above, so it also finds ground up to 1 unit above the bug; only the
         // Terrain layer counts.
@@ -171,7 +171,7 @@ public class PillBugCurledUp : MonoBehaviour
         {
             // Snapping to the hit point sets height directly; the fall speed is then cleared.
             transform.position = hit.point;
-            m_gravity = 0.0f;
+            m_fallSpeed = 0.0f;
 
             // Make the bug face the direction of the slope
             Vector3 surfaceNormal = hit.normal;
@@ -187,7 +187,7 @@ public class PillBugCurledUp : MonoBehaviour
             transform.rotation = Quaternion.LookRotation(noPenetrationOnSlope, surfaceNormal);
         }
 
-        movementVector += new Vector3(0.0f, m_gravity, 0.0f);
+        movementVector += new Vector3(0.0f, m_fallSpeed, 0.0f);
 
         // Movement goes through the rigidbody after the direct transform snap above.
         m_rigidbody.MovePosition((movementVector * Time.fixedDeltaTime) + m_rigidbody.position);
