@@ -16,8 +16,8 @@ public class LevelSelectNextButton : MonoBehaviour {
 	void OnClick()
 	{
 		
-		FullScreenSelector script = levelSelectPanel.GetComponent(typeof(FullScreenSelector)) as FullScreenSelector;
-		script.CurrentLevelSelected++;
+		FullScreenSelector selector = levelSelectPanel.GetComponent(typeof(FullScreenSelector)) as FullScreenSelector;
+		selector.CurrentLevelSelected++;
 		
 	}
 	
