@@ -256,10 +256,10 @@ public class SideScrollerCamera : MonoBehaviour
 
 		// Read before the velocity update, so a spring change shows one step later. Any horizontal
 		// bias recentres it at 0.5 every step.
-		float tempInterp = m_interpPosition;
+		float interpThisStep = m_interpPosition;
 		if(m_leftBiased.Count > 0 || m_rightBiased.Count > 0)
 		{
-			tempInterp = m_interpPosition = 0.5f;
+			interpThisStep = m_interpPosition = 0.5f;
 		}
 
 		if(m_targetCC != null)
@@ -277,7 +277,7 @@ public class SideScrollerCamera : MonoBehaviour
 			}
 		}
 
-		float cameraXPos = Mathf.Lerp(minXPosition, maxXPosition, tempInterp);
+		float cameraXPos = Mathf.Lerp(minXPosition, maxXPosition, interpThisStep);
 
 		Vector3 desiredPosition = new Vector3(cameraXPos, targetPosition.y + targetOffset.y + m_cameraOffset.y, targetPosition.z + targetOffset.z);
 		if(m_isSingleJump == true){
