@@ -75,9 +75,7 @@ public class CameraShakeAnimation : MonoBehaviour {
                 // Calculate shake displacement on the given axis
                 float radians = time * radiansPerSec;
                 float sinVal = Mathf.Sin(radians) * magnitude;
-                Vector3 shake = direction * sinVal;
-
-                val = shake;
+                val = direction * sinVal;
                 return true;
             }
             // After expiry Val keeps its last offset, but the false return stops the caller from
