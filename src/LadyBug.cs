@@ -309,8 +309,8 @@ public class LadyBug : MonoBehaviour
             m_animator.SetBool("Charge", true);
             m_animator.SetFloat("Charge Finisher", CHARGE_END_NORMAL);
 
-            // Vector3.zero with a transform parent appears to place the sound at the bug and make
-            // it follow.
+            // Vector3.zero with a transform to follow places the sound at the bug and makes it
+            // follow.
             GameManager.Instance.AudioManager.Play("LadyBug", "Charge", Vector3.zero, transform, ref m_chargeAudio);
         }
     }

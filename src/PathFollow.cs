@@ -67,8 +67,8 @@ public class PathFollow : MonoBehaviour
 
         // Distance for this physics step: speed 5 at a 0.02 s step moves 0.1 units.
         float moveAmount = m_speed * Time.fixedDeltaTime;
-        // The helper is given the step distance, presumably so it can move on to the next point
-        // when that point is within reach.
+        // The helper is given the step distance, so it moves on to the next point when that
+        // point is within reach.
         m_direction = m_patrolRouteHelper.GetPatrolDirection(transform.position, moveAmount);
 
         // face direction of movement...

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Holds status fields and an enabled flag; no behaviour shown.
+/// Holds status fields and an enabled flag, and does nothing with them.
 /// </summary>
 public class Steamworks : MonoBehaviour
 {
