@@ -19,7 +19,7 @@ public class CloneOMaticController : MonoBehaviour
 	void Awake()
 	{
 		m_animator = GetComponent<Animator>();
-		m_particleSystem = m_spawnEffectRoot.GetComponentsInChildren<ParticleSystem>();
+		m_particleSystems = m_spawnEffectRoot.GetComponentsInChildren<ParticleSystem>();
 		StopParticles();
 		Deactivate();
 	}
@@ -67,7 +67,7 @@ public class CloneOMaticController : MonoBehaviour
 	
 	public void PlayParticles()
 	{
-		foreach(ParticleSystem ps in m_particleSystem)
+		foreach(ParticleSystem ps in m_particleSystems)
 		{
 			ps.Play();
 			ps.enableEmission = true;
@@ -76,7 +76,7 @@ public class CloneOMaticController : MonoBehaviour
 	
 	public void StopParticles()
 	{
-		foreach(ParticleSystem ps in m_particleSystem)
+		foreach(ParticleSystem ps in m_particleSystems)
 		{
 			ps.Stop();
 			ps.enableEmission = false;
@@ -84,7 +84,7 @@ public class CloneOMaticController : MonoBehaviour
 	}
 	
 	private Animator m_animator;
-	private ParticleSystem[] m_particleSystem;
+	private ParticleSystem[] m_particleSystems;
 	private bool m_doorsOpen;
 	private bool m_activated;
 }
