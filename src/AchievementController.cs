@@ -224,8 +224,8 @@ public class AchievementController : MonoBehaviour
 
 	void TryAwardAchievement(string achievementID, float progress)
 	{
-		var metatdata = GetAchievementMetadata(achievementID);
-		if(metatdata == null)
+		var metadata = GetAchievementMetadata(achievementID);
+		if(metadata == null)
 		{
 			PlayerPrefs.SetInt(achievementID + "_retry", 1);
 			PlayerPrefs.Save();			
@@ -235,7 +235,7 @@ public class AchievementController : MonoBehaviour
 		// Percent is treated as a step count, so the achievements are expected to have 100 steps.
 		// For example, 75.9% becomes 75, and with 40 steps already done 35 more are sent.
 		int progressAsInt =  (int)(progress);
-		int numCompletedSteps = metatdata.completedSteps;
+		int numCompletedSteps = metadata.completedSteps;
 		
 		// Sends only the difference, so an equal or lower stored value never moves progress
 		// backwards or sends it twice.
