@@ -41,10 +41,10 @@ public class AimHandler : MonoBehaviour
 
 		// With a speed of 1000, a full axis deflection moves the crosshair 1000 pixels per second
 		// at any frame rate.
-		var translationWithAcceleration = Input.GetAxis( "Aim Horizontal" ) * speedInFrame;
-		var translationWithAccelerationY = Input.GetAxis( "Aim Vertical" ) * speedInFrame;
-		m_crosshairPos.x += translationWithAcceleration;
-		m_crosshairPos.y += translationWithAccelerationY;
+		var translationX = Input.GetAxis( "Aim Horizontal" ) * speedInFrame;
+		var translationY = Input.GetAxis( "Aim Vertical" ) * speedInFrame;
+		m_crosshairPos.x += translationX;
+		m_crosshairPos.y += translationY;
 		
 		//Make sure the crosshair stays within boundaries
 		if( m_crosshairPos.x < 0 )
