@@ -137,7 +137,7 @@ public class InputManager : MonoBehaviour
 	{
 		// Last frame's states are saved before the flags are cleared, to compute the Released
 		// edges at the end.
-		bool wasAcceptPressed = m_jumpPressed;
+		bool wasJumpPressed = m_jumpPressed;
 		bool wasPausePressed = m_pausePressed;
 		bool wasFirePressed = m_firePressed;
 		bool wasSkipPressed = m_skipPressed;
@@ -207,7 +207,7 @@ public class InputManager : MonoBehaviour
 		// Crouch needs the vertical axis held below -0.5.
 		m_crouchPressed = m_vertical < -0.5f;
 	
-		m_jumpReleased = !wasAcceptPressed || !m_jumpPressed;
+		m_jumpReleased = !wasJumpPressed || !m_jumpPressed;
 		m_pauseReleased = !wasPausePressed || !m_pausePressed;
 		m_fireReleased = !wasFirePressed || !m_firePressed;
 		m_skipReleased = !wasSkipPressed || !m_skipPressed;
