@@ -67,8 +67,7 @@ public class KillerBeeChase : MonoBehaviour {
 		Vector2 velocityForce = Random.insideUnitCircle/4.0f;
 		m_currentTrackVelocity.x += velocityForce.x;
 		m_currentTrackVelocity.y += velocityForce.y;
-		float v = m_currentTrackVelocity.magnitude;
-		if(v > 1.0f)
+		if(m_currentTrackVelocity.magnitude > 1.0f)
 		{
 			m_currentTrackVelocity.Normalize();
 		}
@@ -127,9 +126,8 @@ public class KillerBeeChase : MonoBehaviour {
 		// Roll is proportional to sideways weave, reaching m_maxBankingAngle at x = 1.
 		float banking = m_maxBankingAngle * m_currentTrackVelocity.x;
 		Quaternion rollRot = Quaternion.Euler(0.0f, 0.0f, -banking);//two bees tracking n needing banking will work slightly differntly speed wise
-		Quaternion rot = rollRot * transform.rotation;
 		
-		transform.rotation = rot;
+		transform.rotation = rollRot * transform.rotation;
 		// trackVec is already this step's offset, scaled by the track speed and the timestep above.
 		m_rigidbody.MovePosition(m_rigidbody.position + transform.forward * m_speed * Time.fixedDeltaTime + trackVec);
 		
