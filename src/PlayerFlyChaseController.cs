@@ -190,8 +190,8 @@ public class PlayerFlyChaseController : MonoBehaviour
             // VertToHorz is the horizontal share of total steer. The sum is nonzero because this
             // branch needs one nonzero axis. For example, horz 0.3 and vert 0.1 give 0.75.
             float flyingHorz = Mathf.Abs(anim_horz);
-            float flylingVert = Mathf.Abs(anim_vert);          
-            float steerMagnitude = flyingHorz+flylingVert;
+            float flyingVert = Mathf.Abs(anim_vert);          
+            float steerMagnitude = flyingHorz+flyingVert;
             float horzPct = flyingHorz / steerMagnitude;
             
             m_animator.SetFloat("VertToHorz", horzPct);
@@ -240,8 +240,7 @@ public class PlayerFlyChaseController : MonoBehaviour
         m_tracker.m_speed = m_playerCurrentSpeed;
 
         // handle camera changes
-        float targDist = m_boostCamDistance;
-        m_chaseCameraController.TetherDistance = Mathf.Lerp(m_chaseCameraController.TetherDistance, targDist, 0.05f);
+        m_chaseCameraController.TetherDistance = Mathf.Lerp(m_chaseCameraController.TetherDistance, m_boostCamDistance, 0.05f);
 
         // rotation + motion based on movement controls
         Vector3 offset = new Vector3(aim_horz, aim_vert);
@@ -400,10 +399,10 @@ public class PlayerFlyChaseController : MonoBehaviour
         {
             if (m_hitObstacleEffect != null)
             {
-                GameObject obj = Instantiate(m_hitObstacleEffect, m_myTransform.position, Quaternion.identity) as GameObject;
+                GameObject hitEffect = Instantiate(m_hitObstacleEffect, m_myTransform.position, Quaternion.identity) as GameObject;
 
                 // The effect prefab must carry an ObjectTracker.
-                ObjectTracker tracker = obj.GetComponent<ObjectTracker>();
+                ObjectTracker tracker = hitEffect.GetComponent<ObjectTracker>();
                 tracker.SetTarget(m_myTransform);
             }
 			
