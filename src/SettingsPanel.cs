@@ -36,13 +36,13 @@ public class SettingsPanel : MonoBehaviour
 	{
 		// Scans every GameObject in the scene. If several carry BackButtonManager, the last one
 		// found is used.
-		GameObject[] uniqueObjects = GameObject.FindObjectsOfType<GameObject>();
-		foreach (GameObject uniqueObject in uniqueObjects)
+		GameObject[] sceneObjects = GameObject.FindObjectsOfType<GameObject>();
+		foreach (GameObject sceneObject in sceneObjects)
 		{
-			BackButtonManager button = uniqueObject.GetComponent<BackButtonManager>();
-			if (button)
+			BackButtonManager backManager = sceneObject.GetComponent<BackButtonManager>();
+			if (backManager)
 			{
-				m_backManager = button;
+				m_backManager = backManager;
 			}
 		}
 		m_settingsBackButton.PanelToGoBackTo = panelToGoBackTo;
