@@ -146,7 +146,7 @@ public class ZapperMk3Gun : MonoBehaviour
         }
 
         // Update firing and ray
-        Vector3 zapNormal = Vector3.zero;
+        Vector3 zapEndPoint = Vector3.zero;
         bool canZap = false;
         // A locked target is damaged only while the gun is firing.
         if (m_colliderToHit != null)
@@ -154,8 +154,8 @@ public class ZapperMk3Gun : MonoBehaviour
             // Track enemy with zapper gun?
             // The centre of mass is local to the body, so it is turned by the body's rotation
             // before it is added to the world position.
-            Vector3 colliderCentre = m_colliderToHit.rigidbody != null ? m_colliderToHit.rigidbody.rotation * m_colliderToHit.rigidbody.centerOfMass : Vector3.zero;
-            zapNormal = colliderCentre + (m_colliderToHit.transform.position);
+            Vector3 centreOfMassOffset = m_colliderToHit.rigidbody != null ? m_colliderToHit.rigidbody.rotation * m_colliderToHit.rigidbody.centerOfMass : Vector3.zero;
+            zapEndPoint = centreOfMassOffset + (m_colliderToHit.transform.position);
             canZap = m_gunFiring;
         }
         else
@@ -167,11 +167,11 @@ public class ZapperMk3Gun : MonoBehaviour
             bool somethingHit = Physics.Raycast(gunPosition, zapperRay, out hit, m_zapLength, ~(1 << LayerMask.NameToLayer("Zak")));
             if (somethingHit)
             {
-                zapNormal = hit.point;
+                zapEndPoint = hit.point;
             }
             else
             {
-                zapNormal = gunPosition + zapperRay;
+                zapEndPoint = gunPosition + zapperRay;
             }
         }
         // m_damageGivenToTarget limits damage to one message per fire. DontRequireReceiver lets
@@ -183,7 +183,7 @@ public class ZapperMk3Gun : MonoBehaviour
             m_damageGivenToTarget = true;
         }
         // The zap target marks the beam end and the IK goal for the right hand.
-        m_zapTarget.transform.position = zapNormal;
+        m_zapTarget.transform.position = zapEndPoint;
     }
 
     /// <summary>
