@@ -28,7 +28,7 @@ public class ConveyorBeltPlatform : MonoBehaviour
 		m_characterOnPlatform = landedParams.gameObject.GetComponent<CharacterController>();
 	}
 	
-	private void ObjectHasLeft( GameObject obj )
+	private void ObjectHasLeft( GameObject leavingObject )
 	{
 		m_characterOnPlatform = null;
 	}
