@@ -1,8 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// Empty component with no fields or behaviour.
-/// </summary>
 public class Stats : MonoBehaviour
 {
 }
