@@ -48,8 +48,7 @@ public class Mantis : MonoBehaviour
         // take control of the animation state machine 
         if (m_behaviors.PlayerInAttackRange && !m_motor.TurningAround)
         {
-            // Turning off the handler is expected to put AIBehaviors in the External state,
-            // checked next.
+            // Turning off the handler puts AIBehaviors in the External state, checked next.
             m_behaviors.StateHandlerEnabled = false;
         }
         
@@ -73,15 +72,15 @@ public class Mantis : MonoBehaviour
         // the walk animation is transitional between attacks (left and right).
         m_animator.SetBool("Walking", false);
 
-        AnimatorStateInfo wiState = m_animator.GetCurrentAnimatorStateInfo(0);
+        AnimatorStateInfo stateInfo = m_animator.GetCurrentAnimatorStateInfo(0);
 
-        int wiStateHash = wiState.nameHash;
+        int stateHash = stateInfo.nameHash;
 
-        bool wiLeftAttack = wiStateHash == ANIMATION_LEFT_ATTACK;
-        bool wiRightAttack = wiStateHash == ANIMATION_RIGHT_ATTACK;
+        bool inLeftAttack = stateHash == ANIMATION_LEFT_ATTACK;
+        bool inRightAttack = stateHash == ANIMATION_RIGHT_ATTACK;
 
         // detect left attack...
-        if (wiLeftAttack)
+        if (inLeftAttack)
         {
             // we have entered the left attack...
             if (!m_leftAttackStarted)
@@ -97,8 +96,8 @@ public class Mantis : MonoBehaviour
                 // a couple of times, otherwise play a "one more time" again...
                 if (m_leftAttackCounts >= 2)
                 {
-                    // With the count at 2 both flags are set, so after the second left attack the
-                    // animator moves on to the right attack.
+                    // At a count of 2 the right attack is requested, so after the second left attack
+                    // the animator moves on to it.
                     m_animator.SetBool("Right Attack", true);
                 }
 
@@ -134,7 +133,7 @@ public class Mantis : MonoBehaviour
         }
 
         // detect right attack - should only happen once...
-        if (wiRightAttack)
+        if (inRightAttack)
         {
             // The sound plays only on the first frame the right attack state is seen.
             if (!m_rightAttackStarted)
