@@ -63,10 +63,10 @@ public class Mosquito : FlyingMotor
 
     protected override void RunAttackState(AnimatorStateInfo currentAnimationState, float distanceToPlayer)
     {
-        int fileState = currentAnimationState.nameHash;
+        int stateHash = currentAnimationState.nameHash;
 
         // ANIMATOR_STATE_ATTACK is inherited from FlyingMotor.
-        bool inAttackAnimation = fileState == ANIMATOR_STATE_ATTACK;
+        bool inAttackAnimation = stateHash == ANIMATOR_STATE_ATTACK;
 
         if (!m_attackAnimStarted)
         {
@@ -146,10 +146,10 @@ public class Mosquito : FlyingMotor
     /// </summary>
     protected override void RunOtherState(AnimatorStateInfo currentAnimationState, float distanceToPlayer)
     {
-        bool inAnimation = currentAnimationState.nameHash == ANIMATOR_STATE_ATTACK;
+        bool inAttackAnimation = currentAnimationState.nameHash == ANIMATOR_STATE_ATTACK;
         bool inKillAnimation = currentAnimationState.nameHash == ANIMATOR_STATE_KILL;
 
-        if (!inAnimation && !inKillAnimation)
+        if (!inAttackAnimation && !inKillAnimation)
         {
             m_direction = DirectionUtil.DetectDirection(gameObject);
             
@@ -168,13 +168,12 @@ public class Mosquito : FlyingMotor
     /// </summary>
     protected override void OnAnimatorMove()
     {
-        AnimatorStateInfo currentState = m_animator.GetCurrentAnimatorStateInfo(0);
-        int stateHash = currentState.nameHash;
+        int stateHash = m_animator.GetCurrentAnimatorStateInfo(0).nameHash;
 
         // Both the attack and the kill states are driven by the curve instead of root motion.
-        bool kill = stateHash == ANIMATOR_STATE_KILL || stateHash == ANIMATOR_STATE_ATTACK;
+        bool curveDriven = stateHash == ANIMATOR_STATE_KILL || stateHash == ANIMATOR_STATE_ATTACK;
 
-        if (kill)
+        if (curveDriven)
         {
             Vector3 newPosition = transform.position; 
             float hitTarget = m_animator.GetFloat("Hit Target");
