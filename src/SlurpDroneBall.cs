@@ -87,9 +87,9 @@ public class SlurpDroneBall : FlyingMotor
     {
         // Other is the stunned state set below. Swatter damage lands only while stunned; zapper
         // damage always lands.
-        bool canDamage = (m_state == AIState.Other);
+        bool stunned = (m_state == AIState.Other);
         bool isZapper = DamageInfo.DamageIsZapper(damageInfo.damageType);
-        damageInfo.allowDamage = ((canDamage && DamageInfo.DamageIsSwatter(damageInfo.damageType)) || isZapper);
+        damageInfo.allowDamage = ((stunned && DamageInfo.DamageIsSwatter(damageInfo.damageType)) || isZapper);
 
         // Every zap restarts the stun at the full m_stunTime and clears invincibility.
         if (isZapper)
