@@ -28,7 +28,7 @@ public class MathsHelper
             // result. Equal source bounds skip all of this and return outEnd whatever f is.
             float valueRatio = (f - sourceStart) / sourceRange;
 
-            // Clamp value into source ratio
+            // Scale the ratio into the output range
             float outRange = outEnd - outStart;
             // For example, Map(5, 0, 10, 100, 200) gives 150, and Map(15, 0, 10, 100, 200) gives
             // 250, clamped to 200.
@@ -104,8 +104,8 @@ public class MathsHelper
     /// <returns></returns>
     public static bool IsClose(Vector3 posA, Vector3 posB, float tolerance)
     {
-        Vector3 dt = posA - posB;
-        float sqrError = dt.sqrMagnitude;
+        Vector3 delta = posA - posB;
+        float sqrError = delta.sqrMagnitude;
 
         // Squares are compared instead of taking a square root. A negative tolerance squares to a
         // positive one, so -2 behaves like 2.
@@ -125,8 +125,8 @@ public class MathsHelper
     {
         Vector2 posA2D = new Vector2(posA.x, posA.z);
         Vector2 posB2D = new Vector2(posB.x, posB.z);
-        Vector2 dt = posA2D - posB2D;
-        float sqrError = dt.sqrMagnitude;
+        Vector2 delta = posA2D - posB2D;
+        float sqrError = delta.sqrMagnitude;
 
         // Same squared test as IsClose, with y dropped.
         return sqrError <= (tolerance * tolerance);
@@ -169,7 +169,7 @@ public class MathsHelper
     public static Vector3 VectorToPitchYaw(Vector3 dir)
     {
         Vector3 vector;
-        float horizontalAngle = 0.0f;
+        float horizontalLength = 0.0f;
         // Result is in radians: x is pitch, y is yaw, z stays 0. For example, (1,0,1) gives yaw
         // π/4 and pitch 0, and (0,1,1) gives yaw 0 and pitch π/4.
         Vector3 pitchYaw = Vector3.zero;
@@ -181,18 +181,18 @@ public class MathsHelper
         // on whether or not the non-vertical component is zero.
         if (Mathf.Abs(vector.x) > Single.Epsilon || Mathf.Abs(vector.z) > Single.Epsilon)
         {
-            // Pitch in (-pi,pi] where Sqrt(x.x+z.z) >= 0
-            horizontalAngle = Mathf.Sqrt(vector.x * vector.x + vector.z * vector.z);
+            // Yaw in (-pi,pi] where Sqrt(x.x+z.z) >= 0
+            horizontalLength = Mathf.Sqrt(vector.x * vector.x + vector.z * vector.z);
 
             // Angle between projection of vector onto the horizontal plane and north
             pitchYaw.y = Mathf.Atan2(vector.x, vector.z);
         }
 
         // Pitch in [-pi/2,pi/2]
-        if (Mathf.Abs(vector.y) > Single.Epsilon || Mathf.Abs(horizontalAngle) > Single.Epsilon)
+        if (Mathf.Abs(vector.y) > Single.Epsilon || Mathf.Abs(horizontalLength) > Single.Epsilon)
         {
             // Angle between vector and horizontal plane
-            pitchYaw.x = Mathf.Atan2(vector.y, horizontalAngle);
+            pitchYaw.x = Mathf.Atan2(vector.y, horizontalLength);
         }
 
         // A direction with x and z both near zero, straight up or down, keeps yaw 0 and gets a
@@ -225,17 +225,14 @@ public class MathsHelper
     /// <returns></returns>
     public static float ConvertToAngle(float f, float z)
     {
-        // Convert the accelerometer data into an angle.  This function will take
-        // the input vector and convert it into an angle in between the range of
-        // +/- 89 degrees.
+        // Convert the accelerometer data into an angle.
         float angle = 0.0f;
-        // For example, f = 0.5 with z at or below epsilon takes the linear branch: 0.5 × π/2 ≈
+        // For example, f = 0.5 with z below epsilon takes the linear branch: 0.5 × π/2 ≈
         // 0.785 rad, returned as 45°.
         float halfPI = Mathf.PI / 2.0f;
 
-        // See if the passed in axis (f) is either 'real' or negative.  If it's 0
-        // (or really close to it) then it's actually all the way on its side so
-        // our angle of rotation about this axis is 90 degrees.
+        // See if the passed in axis (f) is either 'real' or negative.  A zero f takes
+        // the negative branch: 180 degrees when z is at least epsilon, otherwise 0.
         if (f > Single.Epsilon)
         {
             if (z < Single.Epsilon)
@@ -267,11 +264,8 @@ public class MathsHelper
         }
         else
         {
-            // This is the case where AccelY (or AccelX) are near 0'ish.  This means
-            // that the phone is perfectly on its side and in this case we'll check
-            // to see if Z (or Y) is 'real' or negative. If it's 0 (or really close to 
-            // it) then it's actually all the way on its side so our angle of rotation 
-            // about this axis is 90 degrees
+            // Reached only when f is exactly Single.Epsilon: 180 degrees when z is
+            // above epsilon, otherwise 0.
             if (z > Single.Epsilon)
             {
                 angle = Mathf.PI;
