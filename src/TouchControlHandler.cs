@@ -72,9 +72,9 @@ public class TouchControlHandler : MonoBehaviour
 	{
 		// Higher sensitivity gives a smaller max offset. Sensitivity 0.5 with 0.025..0.1 gives
 		// 0.0625 of screen width, which is 60 px on a 960-wide screen.
-		float holderHorzHorz = Mathf.Lerp(m_touchSensitivityMinimum, m_touchSensitivityMaximum, 1 - m_thumbstickSensitivity);
-		float calcRange = Screen.width * holderHorzHorz;
-		m_maxTouchOffset = new Vector2(calcRange, calcRange);
+		float screenFraction = Mathf.Lerp(m_touchSensitivityMinimum, m_touchSensitivityMaximum, 1 - m_thumbstickSensitivity);
+		float maxOffset = Screen.width * screenFraction;
+		m_maxTouchOffset = new Vector2(maxOffset, maxOffset);
 	}
 
     void Awake()
@@ -115,12 +115,12 @@ public class TouchControlHandler : MonoBehaviour
 
         // calc the non normalized version, zero once no finger holds the movement
         
-            Vector2 fixedOffset = (m_touchIdForMovement != TOUCH_NOT_FOUND) ? m_endMoveTouch - m_startMoveTouch : Vector2.zero;
+        Vector2 rawOffset = (m_touchIdForMovement != TOUCH_NOT_FOUND) ? m_endMoveTouch - m_startMoveTouch : Vector2.zero;
         
         // These are raw pixel offsets, neither dead-zoned nor clamped; the scaled form is
         // NormalizedTouchOffset.
-        verticalAim = fixedOffset.y;
-        horizontalAim = fixedOffset.x;
+        verticalAim = rawOffset.y;
+        horizontalAim = rawOffset.x;
     }
 
 	private TouchActionType GetTouchActionType(Touch t)
@@ -228,8 +228,8 @@ public class TouchControlHandler : MonoBehaviour
 					{
 						case TouchActionType.Move:
                             m_endMoveTouch = touch.position;
-							Vector2 offset1 = touch.position - m_startMoveTouch;
-							SetTouchControlMotion(offset1);
+							Vector2 offset = touch.position - m_startMoveTouch;
+							SetTouchControlMotion(offset);
 							break;
 						case TouchActionType.Jump:
 							// Held buttons re-assert pressed on every frame they are touched.
