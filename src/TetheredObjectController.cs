@@ -100,7 +100,7 @@ public class TetheredObjectController : MonoBehaviour
 
             // Moves by the length minus the desired distance: 8 away with 5 desired moves 3
             // closer, and 3 away moves 2 back.
-            Vector3 normalizedDirection = m_direction * distanceToMove / distanceToTarget;
+            Vector3 moveStep = m_direction * distanceToMove / distanceToTarget;
             
             // Two options: CC or RB
             if(m_characterController != null)
@@ -108,11 +108,11 @@ public class TetheredObjectController : MonoBehaviour
             }
             else if(m_rigidBody != null)
             {
-                m_rigidBody.MovePosition(myPos + normalizedDirection);
+                m_rigidBody.MovePosition(myPos + moveStep);
             }
             else
             {
-                transform.position = myPos + normalizedDirection;
+                transform.position = myPos + moveStep;
             }
 
         }
