@@ -78,7 +78,6 @@ public class Leech : MonoBehaviour
         bool isAttacking = currentAnimationState.nameHash == ANIMATION_STRIKE_ABOVE
                         || currentAnimationState.nameHash == ANIMATION_STRIKE;
 
-        //note: this line is part of the damage logic described in full later in this script
         bool doAttack = m_playerOnBack || m_playerInAttack;
 
         // Damage can land only once per strike, and only while the player is still on its back or
@@ -106,8 +105,7 @@ public class Leech : MonoBehaviour
         // only play as often as the Leech is walking...
         if (!isAttacking)
         {
-            // Runs every frame it isn't attacking; the ref handle presumably keeps it from
-            // stacking.
+            // Runs every frame it isn't attacking; the ref handle keeps it from stacking.
             GameManager.Instance.AudioManager.Play("Leech", "Crawl", Vector3.zero, transform, ref m_crawlAudio);
         }
     }
@@ -250,11 +248,11 @@ public class Leech : MonoBehaviour
 
         Vector3 offset = new Vector3(m_fallRange, 0.0f, 0.0f);
         // Gizmo rays mark the left and right edges of the fall window, 2 * m_fallRange wide.
-        Vector3 pos = transform.position - offset;
-        Vector3 pos1 = transform.position + offset;
+        Vector3 leftEdge = transform.position - offset;
+        Vector3 rightEdge = transform.position + offset;
 
-        Gizmos.DrawRay(pos, Vector3.down * 50.0f);
+        Gizmos.DrawRay(leftEdge, Vector3.down * 50.0f);
 
-        Gizmos.DrawRay(pos1, Vector3.down * 50.0f);
+        Gizmos.DrawRay(rightEdge, Vector3.down * 50.0f);
     }
 }
