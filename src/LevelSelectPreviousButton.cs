@@ -14,8 +14,8 @@ public class LevelSelectPreviousButton : MonoBehaviour {
 	void OnClick()
 	{
 		
-		FullScreenSelector script = levelSelectPanel.GetComponent(typeof(FullScreenSelector)) as FullScreenSelector;
-		script.CurrentLevelSelected--;
+		FullScreenSelector selector = levelSelectPanel.GetComponent(typeof(FullScreenSelector)) as FullScreenSelector;
+		selector.CurrentLevelSelected--;
 		
 	}
 	
