@@ -6,13 +6,13 @@ public class QualityOverrides : MonoBehaviour {
 	
 		int currentQuality = 0;
 
-		string level = (UnityDefines.UseShieldFeatures) ? "Tegra" : "Stock";
+		string presetName = (UnityDefines.UseShieldFeatures) ? "Tegra" : "Stock";
 
 		// Picks the first quality preset whose name matches exactly; if none matches, the current
 		// level is left unchanged.
 		foreach(string name in QualitySettings.names) 
 		{
-			if(name == level)
+			if(name == presetName)
 			{
 				QualitySettings.SetQualityLevel(currentQuality);
 				break;
