@@ -9,7 +9,7 @@ public class BackButtonManager : MonoBehaviour
 	private GameObject m_backButton;
 	private GameObject m_cancelButton;
 
-	public GameObject CurentBackButton
+	public GameObject CurrentBackButton
 	{
 		set { m_backButton = value; }
 	}

@@ -34,7 +34,7 @@ public class FlyingMotor : MonoBehaviour
 	protected AIState m_state;
 	protected Animator m_animator;
 	protected DirectionUtil.DIRECTION m_direction;
-	protected bool m_attackOccured;
+	protected bool m_attackOccurred;
 	protected float m_attackTimer;
 	[SerializeField]
 	protected float m_attackDistance = 2.0f;
@@ -64,7 +64,7 @@ public class FlyingMotor : MonoBehaviour
 	protected virtual void OnDisable()
 	{
 		m_state = AIState.Hover;
-		m_attackOccured = false;
+		m_attackOccurred = false;
 		m_animator.SetBool("Attack", false);
 	}
 
@@ -90,7 +90,7 @@ public class FlyingMotor : MonoBehaviour
 			else if (distanceToPlayer <= m_attackDistance && m_attackTimer <= 0.0f)
 			{
 				// Each attack may hit once.
-				m_attackOccured = false;
+				m_attackOccurred = false;
 				m_state = AIState.Attack;
 			}
 		}

@@ -145,8 +145,8 @@ public class InputManager : MonoBehaviour
 		m_horizontal = Input.GetAxis ("Horizontal");
 		m_vertical = Input.GetAxis ("Vertical");
 
-		float touchConsumption = 0.0f;
-		float fCamOffsetMultiplier = 0.0f;
+		float horizontalDragOffset = 0.0f;
+		float verticalDragOffset = 0.0f;
 
 		m_jumpPressed = false;
 		m_swatPressed = false;
@@ -161,8 +161,8 @@ public class InputManager : MonoBehaviour
 				ref m_swatPressed, 
 				ref m_firePressed, 
 				ref m_skipPressed,
-				ref fCamOffsetMultiplier,
-				ref touchConsumption);
+				ref verticalDragOffset,
+				ref horizontalDragOffset);
 
 			// Touch offset adds to the stick axes, so the sum may exceed 1 and is clamped just
 			// below.

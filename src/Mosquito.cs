@@ -92,14 +92,14 @@ public class Mosquito : FlyingMotor
 
             // A hit needs no earlier hit this attack and the player within m_attackDistance on
             // this frame.
-            if (!m_attackOccured && distanceToPlayer <= m_attackDistance)
+            if (!m_attackOccurred && distanceToPlayer <= m_attackDistance)
             {
                 // kill instantly if one hit from death, otherwise damage player
                 bool instantKill = player.GetComponent<Health>().HealthValue == 1;
 
                 // Set before sending messages so the hit can't be counted twice while still in the
                 // attack state.
-                m_attackOccured = true;
+                m_attackOccurred = true;
 
                 // not resetting to previous state, because we might hit before
                 // the player can shrink back into their bug form...
@@ -128,7 +128,7 @@ public class Mosquito : FlyingMotor
                 // This branch also runs on later frames of an attack that already hit, sending the
                 // mosquito back to hover.
                 m_state = AIState.Hover;
-                m_attackOccured = false;
+                m_attackOccurred = false;
             }
             
             // randomize the delay before the next attack...

@@ -8,7 +8,7 @@ public class SetBackButton : MonoBehaviour
 
     void OnClick()
     {
-        m_backButtonManager.CurentBackButton = m_nextBackButton;
+        m_backButtonManager.CurrentBackButton = m_nextBackButton;
         // With no cancel button, cancel leads to the same object as back.
         if (m_cancelButton == null)
         {

@@ -16,7 +16,7 @@ public class SettingsPanel : MonoBehaviour
 	{
 		// m_backManager is set only by SetBackPanel, so that must run before ExitSettingsMenu or
 		// SetNextBackButton.
-		m_backManager.CurentBackButton = backButton;
+		m_backManager.CurrentBackButton = backButton;
 	}
 
 	public void ExitSettingsMenu()

@@ -99,7 +99,7 @@ public class TouchControlHandler : MonoBehaviour
         }
     }
 
-    public void ProcessTouchEvents(ref bool jumpPressed, ref bool attackPressed, ref bool firePressed, ref bool skipPressed, ref float verticalAim, ref float horizontalAim)
+    public void ProcessTouchEvents(ref bool jumpPressed, ref bool attackPressed, ref bool firePressed, ref bool skipPressed, ref float verticalDragOffset, ref float horizontalDragOffset)
     {
         // With no touches or no overlay, the ref outputs are left unchanged.
         if (Input.touchCount == 0 || m_overlay == null)
@@ -119,8 +119,8 @@ public class TouchControlHandler : MonoBehaviour
         
         // These are raw pixel offsets, neither dead-zoned nor clamped; the scaled form is
         // NormalizedTouchOffset.
-        verticalAim = rawOffset.y;
-        horizontalAim = rawOffset.x;
+        verticalDragOffset = rawOffset.y;
+        horizontalDragOffset = rawOffset.x;
     }
 
 	private TouchActionType GetTouchActionType(Touch t)
